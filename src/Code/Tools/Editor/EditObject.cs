@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class EditObject : MonoBehaviour {
+
+	[HideInInspector] public InfoObject info_object;
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+}
