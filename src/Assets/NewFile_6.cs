@@ -163,7 +163,7 @@ public class LevelRoom : ButtonBase {
 		}
 	}
 
-	public void SetCompleted(int stars, bool show_stars){
+	public void SetCompleted(int stars, bool show_stars = true){
 		SetLock(false);
 		if (show_stars){
 			SetVisibleStars(true);

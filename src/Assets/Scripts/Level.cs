@@ -1311,8 +1311,8 @@ public class Level : ButtonListener
     public void ShowAllObjects()
     {
     	foreach (LevelObject lo in level_objects) {    		
-    		if (! lo.is_round_item) {
-    			lo.PopUp();
+    		if (! lo.is_item) {
+    			lo.ShowWithDelay();
     		}
     	}
     }
