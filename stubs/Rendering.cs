@@ -1,0 +1,124 @@
+// Stand-in for Unity's drawing, sound and immediate GUI: Camera, Renderer/MeshRenderer/SpriteRenderer,
+// Material, Sprite, Texture/Texture2D, TextMesh, TextAsset, AudioSource/AudioClip, ParticleSystem, GUI.
+// Nothing is drawn or heard: the values are kept so the host can show them, sounds played are recorded.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		public float orthographicSize = 5;
+
+		public Vector3 ScreenToWorldPoint(Vector3 position)
+		{
+			float unit = 2 * orthographicSize / Screen.height;
+			Vector3 c = transform.position;
+			return new Vector3(c.x + (position.x - Screen.width / 2f) * unit, c.y + (position.y - Screen.height / 2f) * unit, c.z + position.z);
+		}
+	}
+
+	public class Material : Object
+	{
+		internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
+		public Color color { get; set; } = Color.white;
+		public void SetFloat(string name, float value) { floats[name] = value; }
+	}
+
+	public class Renderer : Component
+	{
+		[NonSerialized] Material m_material;
+		public Material material { get { return m_material ??= new Material { name = name + " (Instance)" }; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class SpriteRenderer : Renderer
+	{
+		[SerializeField] Sprite m_sprite;
+		public Sprite sprite { get { return m_sprite; } set { m_sprite = value; } }
+	}
+
+	public class Texture : Object
+	{
+		internal int w, h;
+		public int width { get { return w; } }
+		public int height { get { return h; } }
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { w = width; h = height; }
+	}
+
+	public class Sprite : Object
+	{
+		internal Texture2D texture;
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, name = texture is null ? "" : texture.name };
+		}
+	}
+
+	public class TextMesh : Component
+	{
+		[SerializeField] string m_text = "";
+		public string text { get { return m_text; } set { m_text = value; } }
+	}
+
+	public class TextAsset : Object
+	{
+		readonly string m_text;
+		public TextAsset(string text) { m_text = text; }
+		public string text { get { return m_text; } }
+	}
+
+	public class AudioClip : Object { }
+
+	public class AudioSource : Behaviour
+	{
+		[SerializeField] AudioClip m_clip;
+		[SerializeField] float m_volume = 1;
+		public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
+		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
+		public float time { get; set; }
+		public bool isPlaying { get; private set; }
+
+		public void Play()
+		{
+			if (m_clip is null) return;
+			isPlaying = true;
+			EngineHost.SoundsPlayed.Add(m_clip.name);
+		}
+
+		public void Pause() { isPlaying = false; }
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			if (clip is not null) EngineHost.SoundsPlayed.Add(clip.name);
+		}
+	}
+
+	public class ParticleSystem : Component
+	{
+		[SerializeField] bool m_emission = true;
+		public bool enableEmission { get { return m_emission; } set { m_emission = value; } }
+	}
+
+	public static class GUI
+	{
+		internal static int field_index;
+		internal static readonly Dictionary<int, string> typed = new Dictionary<int, string>();
+
+		public static void Label(Rect position, string text) { EngineHost.GuiText.Add("label: " + text); }
+
+		public static string TextField(Rect position, string text, int maxLength)
+		{
+			int i = field_index++;
+			if (typed.Remove(i, out string t)) text = t.Length > maxLength ? t.Substring(0, maxLength) : t;
+			EngineHost.GuiText.Add("field " + i + ": " + text);
+			return text;
+		}
+	}
+}
