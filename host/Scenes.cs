@@ -232,10 +232,11 @@ static class Scenes
 	static Vector3 RoomPos(int i)
 	{
 		int row = i / 5, col = row % 2 == 0 ? i % 5 : 4 - i % 5;
-		return new Vector3((col - 2) * 170, -100 - row * 150);
+		return new Vector3((col - 2) * 170, 120 + row * 150);
 	}
 
-	// GlobalMap: one room position per level of the pack (the rooms scroll with scroll_content), a lock per pack
+	// GlobalMap: one room position per level of the pack, the map climbing from the first room (GlobalMap scrolls the
+	// content to 70 - a room's y, never above -50), a lock per pack
 	// above its first room, the moving panels (names GlobalMap switches on) with their buttons, energy and diamonds.
 	static void GlobalMap()
 	{
@@ -247,13 +248,13 @@ static class Scenes
 		GameObject content = Wire.Go("scroll_content", go);
 		var sm = Wire.Add<ScrollManager>(content);
 		GameObject rooms = Wire.Go("levels", content), positions = Wire.Go("positions", content);
-		float bottom = 0;
+		float top = 0;
 		var locks = new List<AreaLock>();
 		for (int i = 0; i < levels.Count; i++)
 		{
 			Vector3 p = RoomPos(i);
 			Wire.Go("pos_" + (i + 1), positions, p.x, p.y);
-			bottom = Mathf.Min(bottom, p.y);
+			top = Mathf.Max(top, p.y);
 			string pack = levels[i].level_pack;
 			if (pack != "1" && !locks.Any(a => a.pack_name == pack))
 			{
@@ -262,13 +263,14 @@ static class Scenes
 				locks.Add(area);
 			}
 		}
-		sm.max_y = 70 - bottom;
+		sm.max_y = -50;
+		Wire.Set(sm, "min_y", 70 - top);
 		Wire.Set(gm, "scroll_manager", sm);
 		Wire.Set(gm, "levels", rooms);
 		Wire.Set(gm, "positions", positions);
 		Wire.Set(gm, "scroll_content", content);
 		Wire.Set(gm, "area_locks", locks);
-		Wire.Set(gm, "to_be_continued", Wire.Spr("to_be_continued", content, 0, bottom - 150));
+		Wire.Set(gm, "to_be_continued", Wire.Spr("to_be_continued", content, 0, top + 150));
 		Wire.Set(gm, "treasury_attanthion", Inactive(Wire.Spr("treasury_attanthion", content)));
 		Wire.Set(gm, "treasury_arrow_up", Inactive(Wire.Spr("treasury_arrow_up", go, 460, 300)));
 		Wire.Set(gm, "treasury_arrow_down", Inactive(Wire.Spr("treasury_arrow_down", go, 460, -300)));
