@@ -324,7 +324,7 @@ public class EdManager : ButtonListener {
 				break;
 			}
 			case "wall_1": {
-				obj_for_tool = obj_name;
+				obj_for_tool = LevelObject.Other_Wall;
 				break;
 			}
 			case "Stings": {
@@ -367,7 +367,7 @@ public class EdManager : ButtonListener {
 
 		if (obj_for_tool != string.Empty) {
 			if (obj_for_tool != this.tool_value) {
-				this.SetTool(TOOL_CREATE, obj_name);
+				this.SetTool(TOOL_CREATE, obj_for_tool);
 			} else {
 				this.SetTool(TOOL_ARROW);
 				inset.DeactivateAllButton();
@@ -446,6 +446,9 @@ public class EdManager : ButtonListener {
 
 	public void LoadLevel () {
 		InfoLevel infoLevel = Saver.Instance.vars.custom_info_level;
+		while (this.ed_objects.Count > 0) {
+			this.DeleteEdObject(this.ed_objects[0]);
+		}
 
 		for (int i = 0; i < infoLevel.objects.Count; i ++) {
 			InfoObject infoObject = infoLevel.objects[i];
