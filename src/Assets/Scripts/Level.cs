@@ -195,6 +195,7 @@ public class Level : ButtonListener
 		}
 		
 		v.level_jewels.Clear();
+		exp_panel.Set(v.exp, v.exp_level);
 		
 		if (play_from_editor) {
 			btn_back_to_editor.SetActive(true);
