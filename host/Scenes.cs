@@ -12,7 +12,8 @@ static class Scenes
 
 	// ---- level objects (Level.prefabs) by the component their name calls for
 	static readonly string[] items = { "Boots", "AngryRock", "Torchlight", "ScrollMeteorit", "ScrollPush", "Shield", "Gold",
-		"Hammer", "Key", "PotionLife", "ElixirLife", "Diamond", "Star", "ExtraLife" };
+		"Hammer", "Key", "PotionLife", "ElixirLife", "Diamond", "Star", "ExtraLife",
+		"bonus_portal_boots", "bonus_magic_bag", "bonus_fire_hammer", "bonus_amulet_immortal", "bonus_magic_key" };   // the bonus market's: dropped as any item
 	static readonly string[] monsters = { "AngryTree", "Bat", "Skeleton", "Snake", "Spider", "GooMax", "GooMin", "Vampire", "Dragon" };
 	static readonly string[] solids = { "Wall", "SecretWall", "BrokenWall", "Door", "Chest", "Sentry", "Trader", "DecorTorch",
 		"TorchlightInLevel", "wall_1" };   // LevelObject, stop a push
