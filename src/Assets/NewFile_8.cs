@@ -27,14 +27,14 @@ public class MarketSlot : ButtonListener {
 
 	private void Buy(){
 		Variables vars = Saver.Instance.vars;
-		if (item_id.IndexOf("bonus") >= 0 && 
+		if (item_id.IndexOf("bonus") >= 0 && item_id.IndexOf("bonus_extra") < 0 && 
 		    Saver.Instance.vars.diamonds >= price &&
 		    Hud.Items.Count < 3){
 			vars.diamonds -= price;
 			Hud.Instance.AddItem(item_id);
 			Level.PlaySound("Coin");
 		}
-		if (item_id.IndexOf("bag_item") >= 0 && 
+		if ((item_id.IndexOf("bag_item") >= 0 || item_id.IndexOf("bonus_extra") >= 0) && 
 		    vars.diamonds >= price &&
 		    Hud.Items.Count < 3 &&
 		    vars.bag_items.Count + 1 <= DialogHero.max_slot_count){
