@@ -56,7 +56,7 @@ static class Scenes
 			"btn_open_treasury btn_add_exp_level btn_change_lang btn_ru btn_en btn_close" },
 		{ "DialogCollections", "btn_close btns_test/btn_add_jewel btns_test/btn_clear_jewels btns_test/btn_cleat_slots" },
 		{ "DialogDailyReward", "btn_close" }, { "DialogDiamondShop", "mazelord_gems_10 mazelord_gems_50 mazelord_gems_100 btn_close" },
-		{ "DialogWiki", "btn_prev btn_next btn_close" }, { "EnergyPanel", "btn_add" }, { "DiamondsPanel", "btn_add" },
+		{ "DialogWiki", "btn_prev btn_next btn_close btn_play/btn_close" }, { "EnergyPanel", "btn_add" }, { "DiamondsPanel", "btn_add" },
 		{ "BonusStartLevel", "btn_use btn_add" }, { "SlotBagItem", "btn_item" }, { "MarketSlot", "btn_buy" },
 		{ "EditManager", "btn_items btn_monsters btn_other btn_play btn_load btn_save btn_create btn_delete " +
 			"btn_move btn_remove btn_up btn_down" },
