@@ -104,6 +104,7 @@ static class Scenes
 		{
 		case Hero h: h.moveSpeed = 5; h.isVeryFastMove = true; break;   // one cell in 0.2 s, no in-between frames
 		case Ladder _: Wire.Set(c, "fx_door_lock_popup", Wire.Add<FxPopup>(Wire.Spr("door_lock", c.gameObject))); break;
+		case EnergyPanel _: Wire.Set(c, "txt_delay_add_energy", Wire.Add<tk2dTextMesh>(Wire.Go("txt_delay_add_energy", Wire.Spr("timer_panel", c.gameObject, 0, -40)))); break;
 		case DialogQuests _: case DialogShop _: case DialogBonusMarket _: case DialogCollections _:   // the list scrolls its content
 			Wire.Set(c, "slot_h", 70f);
 			Wire.Set(c, "scroll_manager", Wire.Add<ScrollManager>(Wire.Go("content", c.gameObject)));
