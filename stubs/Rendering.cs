@@ -80,7 +80,7 @@ namespace UnityEngine
 	{
 		[SerializeField] AudioClip m_clip;
 		[SerializeField] float m_volume = 1;
-		public AudioClip clip { get { return m_clip; } set { m_clip = value; } }
+		public AudioClip clip { get { return m_clip; } set { if (value != m_clip) { time = 0; isPlaying = false; } m_clip = value; } }
 		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
