@@ -24,10 +24,12 @@ public static class HostGame
 	}
 
 	// A fresh engine and fresh game statics (as a new process has them), then the scene, started.
-	public static void Start(string scene = "Logo", string save_path = null, string data_path = null)
+	// test: the game's test build (GlobalGame.is_test).
+	public static void Start(string scene = "Logo", string save_path = null, string data_path = null, bool test = false)
 	{
 		EngineHost.Reset();
 		ResetStatics();
+		GlobalGame.is_test = test;
 		Wire.Forget();
 		EngineHost.DataPath = data_path ?? Path.Combine(AppContext.BaseDirectory, "Assets");
 		EngineHost.PrefsPath = save_path ?? DefaultSavePath;
