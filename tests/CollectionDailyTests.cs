@@ -25,12 +25,12 @@ public class CollectionDailyTests : Play
 		Do("wait 3");
 		Assert.Equal(4, Vars.collections.Count);
 		InfoCollection first = Vars.collections[0];
-		Assert.Equal("jewel_1", Shown.Sprite("SlotCollection (Clone)[0]/price_1/img_price"));
-		Assert.Equal("1/1", Shown.Text("SlotCollection (Clone)[0]/price_1/txt_count"));
+		Assert.Equal("jewel_1", Sprite("SlotCollection (Clone)[0]/price_1/img_price"));
+		Assert.Equal("1/1", Text("SlotCollection (Clone)[0]/price_1/txt_count"));
 
 		Do("button SlotCollection (Clone)[0] btn_exchange");
 		Do("wait 1");
-		Assert.Equal(first.good_id, Shown.Sprite("DialogExchange/slot_collection_pos/SlotCollection (Clone)/img_good"));
+		Assert.Equal(first.good_id, Sprite("DialogExchange/slot_collection_pos/SlotCollection (Clone)/img_good"));
 		Do("button DialogExchange btn_yes");
 		Do("wait 3");
 		Assert.Equal(0, Vars.GetBadItemCount("jewel_1"));
@@ -87,7 +87,7 @@ public class CollectionDailyTests : Play
 	public void NextDayGivesTheDailyReward()
 	{
 		OpenMap(1, 1);
-		Assert.Equal("Day 3", Shown.Text("DialogDailyReward/day_3/DailyFloor (Clone)/txt_day_n"));
+		Assert.Equal("Day 3", Text("DialogDailyReward/day_3/DailyFloor (Clone)/txt_day_n"));
 		Do("wait 3");
 		Assert.Equal(3, Find("DialogDailyReward/day_3/DailyFloor (Clone)/reward_pos").transform.childCount);
 		Assert.Equal(3, Rewards());

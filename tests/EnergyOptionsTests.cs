@@ -5,19 +5,9 @@ using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// Play with what the screen shows; the base of the tests of jobs 19-23, 26 and 27.
+// The base of the tests of jobs 19-23, 26 and 27.
 public abstract class AroundPlay : Play
 {
-	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
-
-	protected static float Alpha(string path) { return Find(path).GetComponent<tk2dBaseSprite>().color.a; }
-
-	protected static bool Shown(string path)
-	{
-		GameObject go = Find(path);
-		return go != null && go.activeInHierarchy;
-	}
-
 	// the save as if the game had been closed `seconds` ago
 	protected static void SavedAgo(double seconds)
 	{

@@ -2,13 +2,6 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// What an object shows: its text, its sprite.
-static class Shown
-{
-	public static string Text(string path) { return HostGame.Find(path).GetComponent<tk2dTextMesh>().text; }
-	public static string Sprite(string path) { return HostGame.Find(path).GetComponent<tk2dBaseSprite>().CurrentSpriteName; }
-}
-
 // Job 14: the hero dialog, its bag, item info, eating and selling.
 public class HeroBagTests : Play
 {
@@ -29,21 +22,21 @@ public class HeroBagTests : Play
 	public void HeroShowsStatsAndBagAndEatsFood()
 	{
 		OpenHero(2, ("bag_item_food_3", 1), ("jewel_1", 1));
-		Assert.Equal("2 / 5", Shown.Text("DialogHero/txt_energy"));
-		Assert.Equal("bag_item_food_3", Shown.Sprite("SlotBagItem (Clone)[0]/img_item"));
-		Assert.Equal("jewel_1", Shown.Sprite("SlotBagItem (Clone)[1]/img_item"));
-		Assert.Equal("1", Shown.Text("SlotBagItem (Clone)[1]/txt_count"));
+		Assert.Equal("2 / 5", Text("DialogHero/txt_energy"));
+		Assert.Equal("bag_item_food_3", Sprite("SlotBagItem (Clone)[0]/img_item"));
+		Assert.Equal("jewel_1", Sprite("SlotBagItem (Clone)[1]/img_item"));
+		Assert.Equal("1", Text("SlotBagItem (Clone)[1]/txt_count"));
 
 		Do("button SlotBagItem (Clone)[0] btn_item");
-		Assert.Equal("Roast", Shown.Text("DialogItemInfo/txt_name"));
-		Assert.Equal("Gives 5 energy", Shown.Text("DialogItemInfo/txt_desc"));
+		Assert.Equal("Roast", Text("DialogItemInfo/txt_name"));
+		Assert.Equal("Gives 5 energy", Text("DialogItemInfo/txt_desc"));
 		Do("button DialogItemInfo btn_eat");
 		Do("wait 1");
 
-		Assert.Equal("5 / 5", Shown.Text("DialogHero/txt_energy"));
-		Assert.Equal("jewel_1", Shown.Sprite("SlotBagItem (Clone)[0]/img_item"));
-		Assert.Equal("bag_item_food_1", Shown.Sprite("SlotBagItem (Clone)[1]/img_item"));
-		Assert.Equal("2", Shown.Text("SlotBagItem (Clone)[1]/txt_count"));
+		Assert.Equal("5 / 5", Text("DialogHero/txt_energy"));
+		Assert.Equal("jewel_1", Sprite("SlotBagItem (Clone)[0]/img_item"));
+		Assert.Equal("bag_item_food_1", Sprite("SlotBagItem (Clone)[1]/img_item"));
+		Assert.Equal("2", Text("SlotBagItem (Clone)[1]/txt_count"));
 	}
 
 	// energy goes up to the maximum; what is over comes back as bread (3) and apples (1); at the maximum nothing is eaten
@@ -60,7 +53,7 @@ public class HeroBagTests : Play
 		Assert.Equal(bag_after, Bag());
 		GameObject info = Find("DialogManager/DialogInfo");
 		Assert.Equal(energy == 5, info != null);
-		if (info) Assert.Equal("You are not hungry", Shown.Text("DialogInfo/txt_info"));
+		if (info) Assert.Equal("You are not hungry", Text("DialogInfo/txt_info"));
 	}
 
 	[Theory]
@@ -71,7 +64,7 @@ public class HeroBagTests : Play
 		OpenHero(5, ("jewel_2", 1), ("jewel_5", 1));
 		Do("button SlotBagItem (Clone)[1] btn_item");
 		Do("button DialogItemInfo btn_sell");
-		Assert.Equal("Sell this item?", Shown.Text("DialogConfirmation/txt_desc"));
+		Assert.Equal("Sell this item?", Text("DialogConfirmation/txt_desc"));
 		Do("button DialogConfirmation " + answer);
 		Do("wait 1");
 		Assert.Equal(bag_after, Bag());

@@ -35,12 +35,6 @@ public abstract class LevelEndPlay : Play
 		Do("click cell_" + x + "_" + y);
 		Do("wait 2");
 	}
-
-	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
-
-	protected static bool Shown(string path) { GameObject go = Find(path); return go != null && go.activeInHierarchy; }
-
-	protected static int Quest(string id) { return Vars.quests_count[Vars.quests_id.IndexOf(id)]; }
 }
 
 public class LevelEndTests : LevelEndPlay

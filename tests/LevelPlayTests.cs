@@ -57,10 +57,6 @@ public abstract class LevelPlay : Play
 	{
 		return string.Join(" ", Level.Instance.GetLevelObjects().Select(o => o.name).Where(n => n != "Hero" && n != "Wall" && n != "Ladder").OrderBy(n => n, StringComparer.Ordinal));
 	}
-
-	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
-
-	protected static bool Shown(string path) { GameObject go = Find(path); return go && go.activeInHierarchy; }
 }
 
 public class LevelPlayTests : LevelPlay

@@ -41,6 +41,21 @@ public abstract class Play : IDisposable
 		return HostGame.Find(path);
 	}
 
+	// what the screen shows
+	protected static bool Shown(string path)
+	{
+		GameObject go = Find(path);
+		return go != null && go.activeInHierarchy;
+	}
+
+	protected static string Text(string path) { return Find(path).GetComponent<tk2dTextMesh>().text; }
+
+	protected static string Sprite(string path) { return Find(path).GetComponent<tk2dBaseSprite>().CurrentSpriteName; }
+
+	protected static float Alpha(string path) { return Find(path).GetComponent<tk2dBaseSprite>().color.a; }
+
+	protected static int Quest(string id) { return Vars.quests_count[Vars.quests_id.IndexOf(id)]; }
+
 	public void Dispose()
 	{
 		File.Delete(save_path);

@@ -4,8 +4,6 @@ using Xunit;
 // Jobs 15 and 16: the shop, the bonuses, the quests.
 public class ShopQuestTests : Play
 {
-	static int Quest(string id) { return Vars.quests_count[Vars.quests_id.IndexOf(id)]; }
-
 	void OpenShop(System.Action<Variables> setup)
 	{
 		StartWith("GlobalMap", v => { v.exp_level = 3; v.have_bonus_extra_coin = true; setup(v); });
@@ -19,8 +17,8 @@ public class ShopQuestTests : Play
 	public void BonusBoughtInShopIsUsedAtLevelStart()
 	{
 		OpenShop(v => v.diamonds = 2);
-		Assert.Equal("Extra coin", Shown.Text("MarketSlot (Clone)[3]/lbl_name"));
-		Assert.Equal("1", Shown.Text("MarketSlot (Clone)[3]/txt_price"));
+		Assert.Equal("Extra coin", Text("MarketSlot (Clone)[3]/lbl_name"));
+		Assert.Equal("1", Text("MarketSlot (Clone)[3]/txt_price"));
 		Do("button MarketSlot (Clone)[3] btn_buy");
 		Assert.Equal(1, Vars.diamonds);
 		Assert.Equal(1, Vars.GetBadItemCount("bonus_extra_coin"));
@@ -29,18 +27,18 @@ public class ShopQuestTests : Play
 
 		Do("click LevelRoom (Clone)");
 		Do("wait 4");
-		Assert.Equal("1", Shown.Text("BonusStartLevel (Clone)/txt_count"));
+		Assert.Equal("1", Text("BonusStartLevel (Clone)/txt_count"));
 		Do("button BonusStartLevel (Clone) btn_use");
 		Do("button DialogStartLevel btn_play");
 		Do("wait 1");
-		Assert.Equal("bonus_extra_coin", Shown.Sprite("DialogUseBonus/img_card"));
+		Assert.Equal("bonus_extra_coin", Sprite("DialogUseBonus/img_card"));
 		Do("wait 4");
 		Assert.Equal(0, Vars.GetBadItemCount("bonus_extra_coin"));
 		Assert.NotNull(Find("Level/Gold"));
 
 		Do("button Level btn_market");
 		Do("wait 1");
-		Assert.Equal("bonus_magic_bag", Shown.Sprite("MarketSlot (Clone)[1]/item_image"));
+		Assert.Equal("bonus_magic_bag", Sprite("MarketSlot (Clone)[1]/item_image"));
 		Do("button MarketSlot (Clone)[1] btn_buy");
 		Assert.NotNull(Find("Hud/inventory/bonus_magic_bag"));
 	}
@@ -54,7 +52,7 @@ public class ShopQuestTests : Play
 	public void ShopSellsForDiamondsOnly(int slot, int diamonds, int diamonds_after, int bought)
 	{
 		OpenShop(v => v.diamonds = diamonds);
-		string id = Shown.Sprite("MarketSlot (Clone)[" + slot + "]/item_image");
+		string id = Sprite("MarketSlot (Clone)[" + slot + "]/item_image");
 		Do("button MarketSlot (Clone)[" + slot + "] btn_buy");
 		Assert.Equal(diamonds_after, Vars.diamonds);
 		Assert.Equal(bought, Vars.GetBadItemCount(id));
@@ -82,7 +80,7 @@ public class ShopQuestTests : Play
 		Do("wait 2");
 		Do("click Level/floor/cell_3_2");   // the skeleton
 		Do("wait 3");
-		Assert.Equal("Hunter", Shown.Text("DialogQuestCompleted/txt_name"));
+		Assert.Equal("Hunter", Text("DialogQuestCompleted/txt_name"));
 		Assert.Equal(1, Vars.diamonds);
 		Do("button DialogQuestCompleted btn_close");
 		Do("wait 1");
@@ -90,7 +88,7 @@ public class ShopQuestTests : Play
 		Do("wait 5");
 		Do("button DialogLevelCompleted btn_levels");
 		Do("wait 5");
-		Assert.Equal("Explorer", Shown.Text("DialogQuestCompleted/txt_name"));
+		Assert.Equal("Explorer", Text("DialogQuestCompleted/txt_name"));
 		Assert.Equal(2, Vars.diamonds);
 		Do("button DialogQuestCompleted btn_close");
 		Do("wait 1");
@@ -99,7 +97,7 @@ public class ShopQuestTests : Play
 		Do("wait 1");
 		string[] progress = { "10 / 10", "1 / 100", "1 / 10", "1 / 100", "10 / 10", "1 / 100" };
 		for (int i = 0; i < progress.Length; i++)
-			Assert.Equal(progress[i], Shown.Text("DialogQuests/content/#" + i + "/txt_progress"));
+			Assert.Equal(progress[i], Text("DialogQuests/content/#" + i + "/txt_progress"));
 	}
 
 	// the quest completes once: its dialog and its diamond come with the 10th item bought, not with the 11th
@@ -109,7 +107,7 @@ public class ShopQuestTests : Play
 		OpenShop(v => { v.diamonds = 5; v.quests_count[v.quests_id.IndexOf(Info.quest_to_buy_10_bag_items)] = 9; });
 		Do("button MarketSlot (Clone)[0] btn_buy");
 		Do("wait 2");
-		Assert.Equal("Buyer", Shown.Text("DialogQuestCompleted/txt_name"));
+		Assert.Equal("Buyer", Text("DialogQuestCompleted/txt_name"));
 		Assert.Equal(5, Vars.diamonds);
 		Do("button DialogQuestCompleted btn_close");
 		Do("wait 1");
