@@ -21,21 +21,19 @@ namespace UnityEngine
 	{
 		internal static readonly HashSet<KeyCode> keys_down = new HashSet<KeyCode>();
 		internal static readonly HashSet<int> buttons_up = new HashSet<int>();
-		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 
 		public static bool GetKeyDown(KeyCode key) { return keys_down.Contains(key); }
 		public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
 		public static bool GetMouseButtonUp(int button) { return buttons_up.Contains(button); }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0; }
+		public static float GetAxis(string axisName) { return 0; }
 
-		internal static void Clear() { keys_down.Clear(); buttons_up.Clear(); axes.Clear(); }
+		internal static void Clear() { keys_down.Clear(); buttons_up.Clear(); }
 	}
 
 	public static class Time
 	{
 		internal static double clock;
 		public static float deltaTime { get; internal set; }
-		public static float time { get { return (float)clock; } }
 	}
 
 	public static class Screen
@@ -93,17 +91,9 @@ namespace UnityEngine
 		internal static void Drop() { prefs = null; }
 
 		public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
-		public static void SetInt(string key, int value) { Prefs[key] = value; }
-		public static void SetFloat(string key, float value) { Prefs[key] = value; }
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
-		public static int GetInt(string key, int defaultValue) { return Prefs.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-		public static float GetFloat(string key) { return GetFloat(key, 0); }
-		public static float GetFloat(string key, float defaultValue) { return Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-		public static void DeleteKey(string key) { Prefs.Remove(key); }
-		public static void DeleteAll() { Prefs.Clear(); }
 
 		public static void Save()
 		{

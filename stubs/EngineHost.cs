@@ -205,7 +205,7 @@ namespace UnityEngine
 		internal static Object Copy(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (original is null) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
+			GameObject src = original as GameObject;
 			if (src is null) throw new NotSupportedException("Instantiate of " + original.GetType().Name);
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
@@ -344,7 +344,6 @@ namespace UnityEngine
 				if (!co.routine.MoveNext()) { co.done = true; return; }
 			}
 			catch (Exception e) { co.done = true; Report(e); return; }
-			co.resume_at = co.routine.Current is WaitForSeconds w ? Time.clock + w.seconds : 0;
 		}
 
 		static void StepCoroutines()
@@ -353,8 +352,7 @@ namespace UnityEngine
 			{
 				if (co.done) continue;
 				if (!Runs(co.owner)) { co.done = true; continue; }
-				if (co.last_step_frame == frame || Time.clock + eps < co.resume_at) continue;
-				if (co.routine.Current is Coroutine inner && !inner.done) continue;
+				if (co.last_step_frame == frame) continue;
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -382,7 +380,6 @@ namespace UnityEngine
 		// ---- input from the host ----
 
 		public static void PressKey(KeyCode key) { Input.keys_down.Add(key); }
-		public static void SetAxis(string name, float value) { Input.axes[name] = value; }
 		public static void MouseButtonUp(int button) { Input.buttons_up.Add(button); }
 		public static void TypeText(int field, string text) { GUI.typed[field] = text; }
 
@@ -401,7 +398,6 @@ namespace UnityEngine
 
 		public static void Click(GameObject go) { MouseDown(go); MouseUp(go); }
 		public static void MouseOver(GameObject go) { SendMouse(go, "OnMouseOver"); }
-		public static void MouseExit(GameObject go) { SendMouse(go, "OnMouseExit"); }
 		public static void MouseDrag(GameObject go) { SendMouse(go, "OnMouseDrag"); }
 
 		static void SendMouse(GameObject go, string message)

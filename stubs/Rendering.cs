@@ -6,7 +6,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Camera : Behaviour
+	public class Camera : Component
 	{
 		public float orthographicSize = 5;
 
@@ -20,9 +20,8 @@ namespace UnityEngine
 
 	public class Material : Object
 	{
-		internal readonly Dictionary<string, float> floats = new Dictionary<string, float>();
 		public Color color { get; set; } = Color.white;
-		public void SetFloat(string name, float value) { floats[name] = value; }
+		public void SetFloat(string name, float value) { }
 	}
 
 	public class Renderer : Component
@@ -41,23 +40,18 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		internal int w, h;
-		public int width { get { return w; } }
-		public int height { get { return h; } }
+		public int width { get { return 0; } }
+		public int height { get { return 0; } }
 	}
 
-	public class Texture2D : Texture
-	{
-		public Texture2D(int width, int height) { w = width; h = height; }
-	}
+	public class Texture2D : Texture { }
 
 	public class Sprite : Object
 	{
-		internal Texture2D texture;
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100); }
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
 		{
-			return new Sprite { texture = texture, name = texture is null ? "" : texture.name };
+			return new Sprite { name = texture is null ? "" : texture.name };
 		}
 	}
 
@@ -76,7 +70,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
-	public class AudioSource : Behaviour
+	public class AudioSource : Component
 	{
 		[SerializeField] AudioClip m_clip;
 		[SerializeField] float m_volume = 1;
