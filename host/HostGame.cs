@@ -24,12 +24,10 @@ public static class HostGame
 	}
 
 	// A fresh engine and fresh game statics (as a new process has them), then the scene, started.
-	// test: the game's test build (GlobalGame.is_test).
-	public static void Start(string scene = "Logo", string save_path = null, string data_path = null, bool test = false)
+	public static void Start(string scene = "Logo", string save_path = null, string data_path = null)
 	{
 		EngineHost.Reset();
 		ResetStatics();
-		GlobalGame.is_test = test;
 		Wire.Forget();
 		EngineHost.DataPath = data_path ?? Path.Combine(AppContext.BaseDirectory, "Assets");
 		EngineHost.PrefsPath = save_path ?? DefaultSavePath;

@@ -1,8 +1,7 @@
-// The start: dotnet run --project host [-- SCENE] [--save FILE] [--log] [--test]
+// The start: dotnet run --project host [-- SCENE] [--save FILE] [--log]
 // Starts the engine stand-in on "Logo" (or SCENE), then plays the commands typed on standard input
 // (see HostGame); with no input left it quits as Unity does (OnApplicationQuit: the save is written).
-// --save FILE: the PlayerPrefs file (default ~/.mazelord.prefs); --log: the game's Debug.Log on stderr;
-// --test: the game's test build (GlobalGame.is_test: the chits button on the map, the debug keys).
+// --save FILE: the PlayerPrefs file (default ~/.mazelord.prefs); --log: the game's Debug.Log on stderr.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -12,12 +11,11 @@ static class Program
 	static int Main(string[] args)
 	{
 		string scene = "Logo", save = null;
-		bool log = false, test = false;
+		bool log = false;
 		for (int i = 0; i < args.Length; i++)
 		{
 			if (args[i] == "--save" && i + 1 < args.Length) save = args[++i];
 			else if (args[i] == "--log") log = true;
-			else if (args[i] == "--test") test = true;
 			else scene = args[i];
 		}
 		if (!Scenes.names.Contains(scene))
@@ -26,7 +24,7 @@ static class Program
 			return 1;
 		}
 		if (log) HostGame.LogOut = Console.Error;
-		HostGame.Start(scene, save, null, test);
+		HostGame.Start(scene, save);
 		string started = HostGame.Do("");
 		if (started != "") Console.WriteLine(started);
 		bool echo = Console.IsInputRedirected;
