@@ -40,15 +40,9 @@ static class Wire
 
 	public static Component Add(GameObject go, Type t)
 	{
-		var c = (Component)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(t).Invoke(go, null);
+		Component c = go.AddComponent(t);
 		made.Add(c);
 		return c;
-	}
-
-	public static Component Get(GameObject go, Type t)
-	{
-		object c = typeof(GameObject).GetMethod("GetComponent", Type.EmptyTypes).MakeGenericMethod(t).Invoke(go, null);
-		return c as Component;
 	}
 
 	public static tk2dSprite Sprite(GameObject go, string sprite)
@@ -165,7 +159,7 @@ static class Wire
 					items.Add(o);
 				}
 				else if (et == typeof(GameObject)) items.Add(old.gameObject);
-				else items.Add(Get(old.gameObject, Concrete(et)) ?? Add(old.gameObject, Concrete(et)));
+				else items.Add(old.gameObject.GetComponent(Concrete(et)) ?? Add(old.gameObject, Concrete(et)));
 			}
 			if (f.FieldType.IsArray)
 			{
@@ -229,7 +223,7 @@ static class Wire
 		if (t.Assembly == game)
 			for (Transform a = owner.transform; a != null; a = a.parent)
 			{
-				Component c = Get(a.gameObject, t);
+				Component c = a.gameObject.GetComponent(t);
 				if (c && c != owner) return c;
 			}
 		return MakeChild(owner, name, t);
@@ -242,7 +236,7 @@ static class Wire
 			{
 				if (t == typeof(GameObject)) return old.gameObject;
 				if (t == typeof(Transform)) return old;
-				return Get(old.gameObject, Concrete(t)) ?? Add(old.gameObject, Concrete(t));
+				return old.gameObject.GetComponent(Concrete(t)) ?? Add(old.gameObject, Concrete(t));
 			}
 		GameObject go = Go(name, owner.gameObject);
 		if (t == typeof(Transform)) return go.transform;
