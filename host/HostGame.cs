@@ -1,6 +1,6 @@
 // The player's part: starts the engine stand-in on a scene, runs frames and plays typed commands.
 // Commands (one a line): scene NAME | wait SECONDS | click PATH [X Y] | down/over/up PATH [X Y] | key NAME |
-// button OBJECT NAME | type N TEXT | tree [PATH] | quit.  PATH: names joined by '/', the first one a root
+// wheel DELTA | button OBJECT NAME | type N TEXT | tree [PATH] | quit.  PATH: names joined by '/', the first one a root
 // object or any name found in the scene; "name[i]" takes the i-th object of that name, "#i" the i-th child
 // (0-based). X Y: world position of the mouse (default: the object's position).
 using System;
@@ -92,6 +92,9 @@ public static class HostGame
 				if (!Enum.TryParse(rest, true, out KeyCode key)) return "error: no key '" + rest + "'";
 				EngineHost.PressKey(key);
 				return Frames();
+			case "wheel":
+				EngineHost.TurnWheel(float.Parse(rest, inv));
+				return Frames();
 			case "button":
 				return Button(w.Length < 3 ? "" : string.Join(" ", w.Skip(1).Take(w.Length - 2)), w[w.Length - 1]);
 			case "type":
@@ -104,7 +107,7 @@ public static class HostGame
 				Quit();
 				return "";
 			}
-			return "error: unknown command '" + w[0] + "' (scene, wait, click, down, over, up, key, button, type, tree, quit)";
+			return "error: unknown command '" + w[0] + "' (scene, wait, click, down, over, up, key, wheel, button, type, tree, quit)";
 		}
 		catch (Exception e)
 		{
@@ -228,6 +231,8 @@ public static class HostGame
 		float a = 1;
 		var spr = go.GetComponent<tk2dBaseSprite>();
 		if (spr) { sb.Append(" [").Append(spr.CurrentSpriteName).Append(']'); a = spr.color.a; }
+		var sr = go.GetComponent<SpriteRenderer>();
+		if (sr && sr.sprite) sb.Append(" [").Append(sr.sprite.name).Append(']');
 		var txt = go.GetComponent<tk2dTextMesh>();
 		if (txt) { sb.Append(" \"").Append(txt.text).Append('"'); a = txt.color.a; }
 		var tm = go.GetComponent<TextMesh>();

@@ -1,5 +1,5 @@
 // Stand-in for Unity's player services: Input/KeyCode, Time, Application (scenes, dataPath), Screen,
-// Resources (text assets only), PlayerPrefs (kept in a text file), Debug and LayerMask.
+// Resources (text assets; a picture is a blank texture of its name), PlayerPrefs (kept in a text file), Debug and LayerMask.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,9 +25,10 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return keys_down.Contains(key); }
 		public static Vector3 mousePosition { get { return EngineHost.MousePosition; } }
 		public static bool GetMouseButtonUp(int button) { return buttons_up.Contains(button); }
-		public static float GetAxis(string axisName) { return 0; }
+		internal static float wheel;
+		public static float GetAxis(string axisName) { return axisName == "Mouse ScrollWheel" ? wheel : 0; }
 
-		internal static void Clear() { keys_down.Clear(); buttons_up.Clear(); }
+		internal static void Clear() { keys_down.Clear(); buttons_up.Clear(); wheel = 0; }
 	}
 
 	public static class Time
@@ -54,6 +55,7 @@ namespace UnityEngine
 	{
 		public static T Load<T>(string path) where T : Object
 		{
+			if (typeof(T) == typeof(Texture2D)) return (T)(Object)new Texture2D { name = Path.GetFileName(path) };   // the art is gone
 			if (typeof(T) != typeof(TextAsset)) return null;
 			string file = Path.Combine(EngineHost.DataPath, "Resources", path);
 			string dir = Path.GetDirectoryName(file);

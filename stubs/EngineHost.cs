@@ -382,6 +382,7 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.keys_down.Add(key); }
 		public static void MouseButtonUp(int button) { Input.buttons_up.Add(button); }
 		public static void TypeText(int field, string text) { GUI.typed[field] = text; }
+		public static void TurnWheel(float delta) { Input.wheel = delta; }
 
 		public static void MouseDown(GameObject go)
 		{

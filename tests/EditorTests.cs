@@ -57,6 +57,7 @@ public class EditorTests : Play, IDisposable
 		Cell(1, 1);
 		Do("click EditManager/others/Ladder");
 		Cell(4, 4);
+		Assert.Equal("Hero -1.5,1.5 [Hero]", Do("tree Hero"));   // drawn on its cell
 		Do("type 0 Crypt");
 		Do("type 4 3");
 		Do("button EditManager btn_save");
@@ -67,6 +68,13 @@ public class EditorTests : Play, IDisposable
 		Assert.Equal(15, levels.Count);
 		Assert.Equal("Crypt 3 Hero 1,1 Ladder 4,4", levels[14].level_name + " " + levels[14].level_min_steps + " " + Describe(levels[14].objects));
 		Assert.Equal(15, EditManager.Instance.btns_levels.Count);
+		Do("down scroll_panel");
+		Do("over scroll_panel -3.7 -4");   // the scroll bar to its bottom: the list to its end, where it stays
+		Do("up scroll_panel -3.7 -4");
+		Do("wait 1");
+		Assert.Equal(3.2f + 15 * 1.05f - 6.6f + 0.5f, Find("level_btns_panel").transform.position.y, 3);
+		Do("wheel 10");   // and back to its top
+		Assert.Equal(3.2f, Find("level_btns_panel").transform.position.y, 3);
 
 		Do("click btn_level[14]");
 		Do("button EditManager btn_play");

@@ -41,6 +41,21 @@ public class ShopQuestTests : Play
 		Assert.Equal("bonus_magic_bag", Sprite("MarketSlot (Clone)[1]/item_image"));
 		Do("button MarketSlot (Clone)[1] btn_buy");
 		Assert.NotNull(Find("Hud/inventory/bonus_magic_bag"));
+
+		// the level is left with 3 items held: the map's shop still sells into the bag
+		Do("button MarketSlot (Clone)[1] btn_buy");
+		Do("button MarketSlot (Clone)[1] btn_buy");
+		Do("button DialogBonusMarket btn_close");
+		Do("wait 1");
+		Do("button Level btn_options");
+		Do("button DialogLevelOptions btn_quit");
+		Do("wait 5");
+		Assert.Equal(3, Hud.Items.Count);
+		Vars.diamonds = 1;
+		Do("button GlobalMap btn_shop");
+		Do("wait 1");
+		Do("button MarketSlot (Clone)[0] btn_buy");
+		Assert.Equal((0, 1), (Vars.diamonds, Vars.GetBadItemCount(Sprite("MarketSlot (Clone)[0]/item_image"))));
 	}
 
 	// slots: apple, bread, roast, extra coin, diamond

@@ -36,7 +36,6 @@ public class MarketSlot : ButtonListener {
 		}
 		if ((item_id.IndexOf("bag_item") >= 0 || item_id.IndexOf("bonus_extra") >= 0) && 
 		    vars.diamonds >= price &&
-		    Hud.Items.Count < 3 &&
 		    vars.bag_items.Count + 1 <= DialogHero.max_slot_count){
 			vars.diamonds -= price;
 			vars.ChangeBagItem(item_id, 1);
