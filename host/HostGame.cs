@@ -239,6 +239,8 @@ public static class HostGame
 		if (tm) sb.Append(" \"").Append(tm.text).Append('"');
 		var ut = go.GetComponent<UnityEngine.UI.Text>();
 		if (ut) sb.Append(" \"").Append(ut.text).Append('"');
+		var snd = go.GetComponent<AudioSource>();
+		if (snd) sb.Append(" <").Append(snd.clip ? snd.clip.name : "-").Append(" v=").Append(F(snd.volume)).Append(snd.isPlaying ? " playing>" : " stopped>");
 		var ui = go.GetComponent<UnityEngine.UI.Graphic>();
 		if (ui) a = ui.color.a;
 		if (F(a) != "1") sb.Append(" a=").Append(F(a));

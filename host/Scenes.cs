@@ -226,6 +226,7 @@ static class Scenes
 			GameObject page = Wire.Spr("page_" + (i + 1), go, 0, 0, 0, "comics_" + (i + 1));
 			page.SetActive(false);
 			pages[i] = Wire.Add<ComicsScene>(page);
+			Wire.Add<ComicsPageClip>(page);
 		}
 		Wire.Set(cm, "comics_scenes", pages);
 		Wire.Sprite(Wire.Go("img_fade", go, 0, 0, -100), "fade").color = new Color(0, 0, 0, 0);
@@ -402,5 +403,27 @@ static class Scenes
 			Wire.Set(insets[n], "btns", btns);
 		}
 		Wire.Set(ed, "insets", insets);
+	}
+}
+
+// A comics page's animation clip (gone with the scene): its events call the page's HideFade as it starts,
+// ShowFade a second before its end and StopAnimation at its end (the next page, or the game after the last).
+public class ComicsPageClip : MonoBehaviour
+{
+	const float LENGTH = 4;
+	float time;
+
+	void OnEnable()
+	{
+		time = 0;
+		GetComponent<ComicsScene>().HideFade();
+	}
+
+	void Update()
+	{
+		float before = time;
+		time += Time.deltaTime;
+		if (before < LENGTH - 1 && time >= LENGTH - 1) GetComponent<ComicsScene>().ShowFade();
+		if (time >= LENGTH) GetComponent<ComicsScene>().StopAnimation();
 	}
 }

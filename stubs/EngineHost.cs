@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static string PrefsPath;
 		public static string DataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
 		public static TextWriter Log = Console.Error;
-		public static List<string> SoundsPlayed = new List<string>();
 		public static List<string> AnalyticsEvents = new List<string>();
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -44,6 +43,8 @@ namespace UnityEngine
 			if (pending_load != null) LoadPending();
 			StartPending();
 			SendToRunning("Update");
+			foreach (AudioSource s in objects.SelectMany(g => g.components).OfType<AudioSource>().ToArray())
+				if (s.isPlaying && Runs(s)) s.Advance(dt);
 			StepCoroutines();
 			RunInvokes();
 			SendToRunning("FixedUpdate");
@@ -435,7 +436,6 @@ namespace UnityEngine
 			Input.Clear();
 			GUI.typed.Clear();
 			GuiText.Clear();
-			SoundsPlayed.Clear();
 			AnalyticsEvents.Clear();
 			Time.clock = 0;
 			Time.deltaTime = 0;

@@ -1,6 +1,6 @@
 // Stand-in for the Kongregate web portal API (sign-in, billing, score service), a host that is not
 // rebuilt: never connected, a guest; a purchase is never paid (the request is only recorded);
-// sign-in does nothing; scores sent are only summed.
+// sign-in does nothing; scores sent are summed and said in the game's log.
 using System.Collections.Generic;
 
 public class Kongregate
@@ -15,7 +15,11 @@ public class Kongregate
 
 	public static void PurchaseItem(string item_id) { purchases_requested.Add(item_id); }
 	public static void ShowSignIn() { }
-	public void AddScores(int score) { scores += score; }
+	public void AddScores(int score)
+	{
+		scores += score;
+		UnityEngine.Debug.Log("Kongregate: score " + score + " sent (" + scores + " in all)");
+	}
 
 	internal static void Reset()
 	{

@@ -1,6 +1,6 @@
 // Stand-in for Unity's drawing, sound and immediate GUI: Camera, Renderer/MeshRenderer/SpriteRenderer,
 // Material, Sprite, Texture/Texture2D, TextMesh, TextAsset, AudioSource/AudioClip, ParticleSystem, GUI.
-// Nothing is drawn or heard: the values are kept so the host can show them, sounds played are recorded.
+// Nothing is drawn or heard: the values are kept so the host can show them; a playing source's time runs.
 using System;
 using System.Collections.Generic;
 
@@ -74,23 +74,33 @@ namespace UnityEngine
 	{
 		[SerializeField] AudioClip m_clip;
 		[SerializeField] float m_volume = 1;
+		[NonSerialized] bool one_shot;
 		public AudioClip clip { get { return m_clip; } set { if (value != m_clip) { time = 0; isPlaying = false; } m_clip = value; } }
 		public float volume { get { return m_volume; } set { m_volume = Mathf.Clamp01(value); } }
 		public float time { get; set; }
 		public bool isPlaying { get; private set; }
 
-		public void Play()
-		{
-			if (m_clip is null) return;
-			isPlaying = true;
-			EngineHost.SoundsPlayed.Add(m_clip.name);
-		}
+		public void Play() { isPlaying = m_clip is not null; }
 
 		public void Pause() { isPlaying = false; }
 
+		// An object at the point holding a source of the clip, gone when the clip ends (a blank clip is 1 s long).
 		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
 		{
-			if (clip is not null) EngineHost.SoundsPlayed.Add(clip.name);
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource s = go.AddComponent<AudioSource>();
+			s.clip = clip;
+			s.volume = volume;
+			s.one_shot = true;
+			s.Play();
+		}
+
+		// a frame of playing
+		internal void Advance(float dt)
+		{
+			time += dt;
+			if (one_shot && time >= 1) Object.Destroy(gameObject);
 		}
 	}
 

@@ -30,8 +30,7 @@ public class BootTests : Play
 		Assert.Equal("Logo", Application.loadedLevelName);
 		Assert.True(Find("SceneManager/fade/sprite").GetComponent<tk2dSprite>().color.a > 0.3f);
 		Assert.Equal(new[] { "Logo", "LoadingLevel", "Comics" }, Scenes(3));
-		Do("click ComicsManager");
-		Assert.Equal(new[] { "Comics", "LoadingLevel", "Level" }, Scenes(3));
+		Assert.Equal(new[] { "Comics", "LoadingLevel", "Level" }, Scenes(15));   // after the last page
 		Assert.Equal(0, Level.Instance.current_level_num);
 		Assert.True(Vars.showed_first_level_without_global_map);
 	}
@@ -49,7 +48,7 @@ public class BootTests : Play
 	}
 
 	[Fact]
-	public void Comics_FirstPageSavedThenClickToMap()
+	public void Comics_PagesFollowSavedThenClickToMap()
 	{
 		StartWith("Comics", v => {   // the comics again (options), after level 1
 			v.showed_comics = false;
@@ -57,6 +56,8 @@ public class BootTests : Play
 		});
 		Assert.True(Find("ComicsManager/page_1").activeSelf);
 		Assert.False(Find("ComicsManager/page_2").activeSelf);
+		Do("wait 4");
+		Assert.Equal((false, true), (Find("ComicsManager/page_1").activeSelf, Find("ComicsManager/page_2").activeSelf));
 		Do("click ComicsManager");
 		Assert.Equal(new[] { "Comics", "LoadingLevel", "GlobalMap" }, Scenes(3));
 		Start("GlobalMap");   // a new start reads the save

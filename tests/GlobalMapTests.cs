@@ -114,7 +114,7 @@ public class GlobalMapTests : Play
 		Assert.NotEqual(1f, Find(ROOMS + "0/star3").transform.localScale.x);   // popping up
 		Do("wait 1.5");
 		Assert.NotNull(Find(ROOMS + "1/level_lock").GetComponent<FxDrop>());
-		Assert.Contains("Door", EngineHost.SoundsPlayed);
+		Assert.Equal("One shot audio 0,0 <Door v=0.3 playing>", Do("tree One shot audio"));
 		Do("wait 1.5");
 		Assert.Equal("3C", States().Substring(0, 2));
 		Assert.Equal(-1, GlobalMap.level_completed_num);

@@ -1,4 +1,5 @@
 // Jobs 26 (music and sound) and 27 (scores) through the host, and the rules they rest on.
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -9,35 +10,39 @@ public class MusicScoresTests : AroundPlay
 
 	static int MusicManagers() { return EngineHost.RootObjects().Count(g => g.GetComponent<MusicManager>()); }
 
-	// the level music starts where it stopped before, else at its start (not at the map music's place)
-	[Theory]
-	[InlineData(17f)]
-	[InlineData(0f)]
-	public void OneMusicAcrossScenesByNameAndPlace(float level_place)
+	// one MusicManager across the scenes: the map's music plays on into the comics (SceneManager keeps its place),
+	// the level's starts where it stopped before and plays on back on the map (Level.QuitToLevels keeps it);
+	// a button's sound plays by name
+	[Fact]
+	public void OneMusicAcrossScenesByNameAndPlace()
 	{
 		StartWith("GlobalMap", v => v.showed_comics = v.showed_first_level_without_global_map = true);
 		MusicManager music = MusicManager.Instance;
-		Assert.Equal(("music_map", true, 1), (Music.clip.name, Music.isPlaying, MusicManagers()));
-		Music.time = 42;   // played so far
+		Do("wait 2");
 		Do("button GlobalMap btn_options");
 		Do("button DialogOptions btn_comics");
 		Do("wait 3");
-		Assert.Equal(("Comics", 42f), (Application.loadedLevelName, GlobalMap.music_place_time));
-		Assert.Equal(("music_map", 42f, 1), (Music.clip.name, Music.time, MusicManagers()));
+		float place = GlobalMap.music_place_time;
+		Assert.Equal(("Comics", "music_map", 1), (Application.loadedLevelName, Music.clip.name, MusicManagers()));
+		Assert.InRange(place, 2, Music.time - 1);
 		Do("click ComicsManager");
 		Do("wait 4");
 
-		Level.music_place_time = level_place;
+		Level.music_place_time = 17;   // as a level left through SceneManager keeps it
 		Do("click LevelRoom (Clone)");
 		Do("wait 2");
 		Assert.Equal("Level", Application.loadedLevelName);
 		Assert.Same(music, MusicManager.Instance);
-		Assert.Equal(("music_level", level_place, true, 1), (Music.clip.name, Music.time, Music.isPlaying, MusicManagers()));
-
-		EngineHost.SoundsPlayed.Clear();
+		Assert.Equal(("music_level", true, 1), (Music.clip.name, Music.isPlaying, MusicManagers()));
+		Assert.InRange(Music.time, 17, 19);
 		Do("button DialogStartLevel btn_play");
-		SoundManager.Instance.PlaySound("no_such_sound");
-		Assert.Equal(new[] { "Button" }, EngineHost.SoundsPlayed);
+		Assert.Equal("One shot audio 0,0 <Button v=0.3 playing>", Do("tree One shot audio"));
+
+		Do("button Level btn_options");
+		Do("button DialogLevelOptions btn_quit");
+		Do("wait 5");
+		Assert.Equal(("GlobalMap", "music_level"), (Application.loadedLevelName, Music.clip.name));
+		Assert.InRange(Music.time, 22, 30);
 	}
 
 	// the music fades to the option's volume, the sounds play at it; the options turn them over
@@ -58,33 +63,37 @@ public class MusicScoresTests : AroundPlay
 		Assert.Equal(volume_toggled, SoundManager.Instance.volume_sound);
 	}
 
-	// level 1 in 5 steps: 3 stars (+10), the 10th level completed (+100), a level up (+50)
+	// level 1 in 5 steps: the 10th level completed (+100), 3 stars (+10), a level up (+50), said in the log
 	[Fact]
 	public void ScoresForThreeStarsAQuestAndALevelUp()
 	{
 		StartWith("Level", v => { Level.play_level_num = 0; v.exp = 95; v.quests_count[v.quests_id.IndexOf(Info.quest_to_complet_10_levels)] = 9; });
-		Assert.Equal(160, Complete());
+		Assert.Equal(new[] { "100 sent (100 in all)", "10 sent (110 in all)", "50 sent (160 in all)" }, Complete());
 	}
 
 	// 3 stars score only when the level had fewer before; no level up, no quest: nothing else
 	[Theory]
-	[InlineData(0, 0, 10)]
-	[InlineData(3, 30, 0)]
-	public void ScoresForThreeStarsOnce(int stars_before, int exp_before, int scores)
+	[InlineData(0, 0, "10 sent (10 in all)")]
+	[InlineData(3, 30, null)]
+	public void ScoresForThreeStarsOnce(int stars_before, int exp_before, string scores)
 	{
 		StartWith("Level", v => { Level.play_level_num = 0; v.levels_stars[0] = stars_before; v.levels_exps[0] = exp_before; });
-		Assert.Equal(scores, Complete());
+		Assert.Equal(scores == null ? new string[0] : new[] { scores }, Complete());
 	}
 
-	int Complete()
+	// the scores the portal says it was sent
+	string[] Complete()
 	{
+		var log = new StringWriter();
+		HostGame.LogOut = log;
 		Do("wait 1");
 		Do("button DialogStartLevel btn_play");
 		Do("wait 1");
 		Do("click cell_5_2");
 		Do("wait 4");
+		HostGame.LogOut = null;
 		Assert.True(Shown("DialogLevelCompleted"));
 		Assert.Equal(3, Vars.levels_stars[0]);
-		return Kongregate.instance.scores;
+		return log.ToString().Split('\n').Where(l => l.StartsWith("Kongregate: score ")).Select(l => l.Substring(18)).ToArray();
 	}
 }
