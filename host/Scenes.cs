@@ -16,7 +16,7 @@ static class Scenes
 		"bonus_portal_boots", "bonus_magic_bag", "bonus_fire_hammer", "bonus_amulet_immortal", "bonus_magic_key" };   // the bonus market's: dropped as any item
 	static readonly string[] monsters = { "AngryTree", "Bat", "Skeleton", "Snake", "Spider", "GooMax", "GooMin", "Vampire", "Dragon" };
 	static readonly string[] solids = { "Wall", "SecretWall", "BrokenWall", "Door", "Chest", "Sentry", "Trader", "DecorTorch",
-		"TorchlightInLevel", "wall_1" };   // LevelObject, stop a push
+		"TorchlightInLevel" };   // LevelObject, stop a push
 	static readonly string[] flats = { "Price", "Blood", "GooBlood", "Cinder", "Darkness" };   // LevelObject
 	static readonly Dictionary<string, Type> special = new Dictionary<string, Type> {
 		{ "Hero", typeof(Hero) }, { "Ladder", typeof(Ladder) }, { "Stings", typeof(Stings) }, { "Web", typeof(Web) },

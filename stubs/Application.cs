@@ -1,8 +1,6 @@
 // Stand-in for Unity's player services: Input/KeyCode, Time, Application (scenes, dataPath), Screen,
 // Resources (text assets; a picture is a blank texture of its name), PlayerPrefs (kept in a text file), Debug and LayerMask.
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -10,11 +8,8 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None, Backspace, Tab, Return, Escape, Space,
-		Alpha0, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow, DownArrow, RightArrow, LeftArrow,
-		F1, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12
+		Tab, Space, Alpha0, Alpha1, Alpha2, Alpha3, G, L, M, N, Q, R, S, T, U, W, X, Y,
+		UpArrow, DownArrow, RightArrow, LeftArrow, F12
 	}
 
 	public static class Input
@@ -68,23 +63,20 @@ namespace UnityEngine
 
 	public static class PlayerPrefs
 	{
-		static Dictionary<string, object> prefs;
+		static Dictionary<string, string> prefs;
 
-		static Dictionary<string, object> Prefs
+		static Dictionary<string, string> Prefs
 		{
 			get
 			{
 				if (prefs != null) return prefs;
-				prefs = new Dictionary<string, object>();
+				prefs = new Dictionary<string, string>();
 				string path = EngineHost.PrefsPath;
 				if (path != null && File.Exists(path))
 					foreach (string line in File.ReadAllLines(path))
 					{
 						string[] p = line.Split('\t');
-						if (p.Length != 3) continue;
-						string v = Unescape(p[2]);
-						prefs[Unescape(p[1])] = p[0] == "i" ? int.Parse(v, CultureInfo.InvariantCulture)
-							: p[0] == "f" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)v;
+						if (p.Length == 2) prefs[Unescape(p[0])] = Unescape(p[1]);
 					}
 				return prefs;
 			}
@@ -93,8 +85,7 @@ namespace UnityEngine
 		internal static void Drop() { prefs = null; }
 
 		public static void SetString(string key, string value) { Prefs[key] = value ?? ""; }
-		public static string GetString(string key) { return GetString(key, ""); }
-		public static string GetString(string key, string defaultValue) { return Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+		public static string GetString(string key) { return Prefs.TryGetValue(key, out string v) ? v : ""; }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 
 		public static void Save()
@@ -102,12 +93,7 @@ namespace UnityEngine
 			string path = EngineHost.PrefsPath;
 			if (path == null) return;
 			var sb = new StringBuilder();
-			foreach (var kv in Prefs)
-			{
-				string type = kv.Value is int ? "i" : kv.Value is float ? "f" : "s";
-				string v = Convert.ToString(kv.Value, CultureInfo.InvariantCulture);
-				sb.Append(type).Append('\t').Append(Escape(kv.Key)).Append('\t').Append(Escape(v)).Append('\n');
-			}
+			foreach (var kv in Prefs) sb.Append(Escape(kv.Key)).Append('\t').Append(Escape(kv.Value)).Append('\n');
 			File.WriteAllText(path, sb.ToString());
 		}
 
@@ -133,14 +119,7 @@ namespace UnityEngine
 
 	public static class LayerMask
 	{
-		static readonly List<string> layers = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-
-		// Built-in layers keep Unity's numbers; a project layer gets the next free user layer (8...).
-		public static int NameToLayer(string layerName)
-		{
-			int i = layers.IndexOf(layerName);
-			if (i < 0) { layers.Add(layerName); i = layers.Count - 1; }
-			return i;
-		}
+		// the project's one layer of its own, HUD, is the first user layer; other names are no layer
+		public static int NameToLayer(string layerName) { return layerName == "HUD" ? 8 : -1; }
 	}
 }

@@ -19,7 +19,6 @@ namespace UnityEngine
 		public static string PrefsPath;
 		public static string DataPath = Path.Combine(AppContext.BaseDirectory, "Assets");
 		public static TextWriter Log = Console.Error;
-		public static List<string> AnalyticsEvents = new List<string>();
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
@@ -436,7 +435,6 @@ namespace UnityEngine
 			Input.Clear();
 			GUI.typed.Clear();
 			GuiText.Clear();
-			AnalyticsEvents.Clear();
 			Time.clock = 0;
 			Time.deltaTime = 0;
 			Application.loadedLevelName = "";

@@ -33,7 +33,6 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public override bool Equals(object other) { return other is null ? IsNull(this) : other is Object o && this == o; }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this); }
-		public override string ToString() { return IsNull(this) ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { EngineHost.QueueDestroy(obj); }
 		public static void DontDestroyOnLoad(Object target)

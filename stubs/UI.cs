@@ -1,7 +1,6 @@
 // Stand-in for Unity's UI (UnityEngine.UI Graphic/Image/Text), the UnityEngine.EventSystems namespace
-// (imported by the game, no member used) and Unity Analytics (events are recorded, not sent).
+// (imported by the game, no member used) and Unity Analytics (a service not rebuilt: events go nowhere).
 using System.Collections.Generic;
-using System.Linq;
 
 namespace UnityEngine.UI
 {
@@ -31,11 +30,6 @@ namespace UnityEngine.Analytics
 
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
-		{
-			string data = eventData == null ? "" : " {" + string.Join(", ", eventData.Select(kv => kv.Key + "=" + kv.Value)) + "}";
-			EngineHost.AnalyticsEvents.Add(customEventName + data);
-			return AnalyticsResult.Ok;
-		}
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData) { return AnalyticsResult.Ok; }
 	}
 }

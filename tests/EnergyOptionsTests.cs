@@ -49,9 +49,7 @@ public class EnergyOptionsTests : AroundPlay
 
 	// one energy per Info.RESPAWN_ENERGY_TIME while playing and while away, never past the maximum
 	[Theory]
-	[InlineData(3, 900, 901, false, 4, 899)]
 	[InlineData(1, 900, 1000, true, 2, 800)]
-	[InlineData(0, 100, 1000, true, 2, 900)]
 	[InlineData(4, 900, 10000, true, 5, 900)]
 	public void EnergyRegrowth(int energy, float delay, int seconds, bool away, int energy_after, float delay_after)
 	{

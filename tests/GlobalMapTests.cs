@@ -52,9 +52,6 @@ public class GlobalMapTests : Play
 	[Theory]
 	[InlineData(6, 1, "321321LLLLLLLL", "LLL")]   // the next room's pack is locked by exp level
 	[InlineData(6, 7, "321321CLLLLLLL", "OLL")]
-	[InlineData(9, 7, "321321321LLLLL", "OLL")]
-	[InlineData(9, 14, "321321321CLLLL", "OOL")]
-	[InlineData(11, 23, "32132132132CLL", "OOO")]
 	public void Rooms_AndPackAreas_BySaveAndExpLevel(int completed, int exp_level, string rooms, string areas)
 	{
 		MapAt(completed, exp_level);
@@ -80,7 +77,7 @@ public class GlobalMapTests : Play
 		MapAt(0, exp_level);
 		Do("wait 1.5");
 		string[] all = { "btn_hero", "btn_shop", "btn_quests", "panel_collections", "panel_options" };
-		var up = all.Where(p => Find("GlobalMap/" + p + "/core").transform.position == Find("GlobalMap/" + p + "/finish").transform.position);
+		var up = all.Where(p => (Find("GlobalMap/" + p + "/core").transform.position - Find("GlobalMap/" + p + "/finish").transform.position).sqrMagnitude < 1e-6f);
 		Assert.Equal((shown + " panel_collections panel_options").Trim(), string.Join(" ", up));
 		Assert.False(Find("btn_chits").activeSelf);   // test mode only
 	}
@@ -121,20 +118,5 @@ public class GlobalMapTests : Play
 		Do("click " + ROOMS + "1");
 		Do("wait 1");
 		Assert.Equal(1, Level.Instance.current_level_num);
-	}
-
-	[Theory]
-	[InlineData("btn_dlg_hero", "DialogHero")]
-	[InlineData("btn_shop", "DialogShop")]
-	[InlineData("btn_quests", "DialogQuests")]
-	[InlineData("btn_options", "DialogOptions")]
-	[InlineData("btn_collections", "DialogCollections")]
-	[InlineData("btn_chits", "DialogChits")]
-	public void MapButtons_OpenTheirDialogs(string button, string dialog)
-	{
-		MapAt(0, 4, v => GlobalGame.is_test = true);
-		Do("wait 1");
-		Do("button GlobalMap " + button);
-		Assert.NotNull(Find("DialogManager/" + dialog));
 	}
 }

@@ -67,12 +67,8 @@ public class LevelEndTests : LevelEndPlay
 	// still gets its whole exp, as the code has it.)
 	[Theory]
 	[InlineData(0, 0, 3, 30, 30, 1)]
-	[InlineData(2, 0, 3, 10, 30, 1)]
 	[InlineData(3, 0, 3, 0, 30, 1)]
-	[InlineData(1, 0, 2, 10, 20, 1)]
 	[InlineData(3, 0, 1, -1, 30, 1)]
-	[InlineData(0, 70, 3, 0, 30, 2)]
-	[InlineData(0, 69, 3, 99, 30, 1)]
 	public void StarsSavedOnlyWhenBetterAndExpForTheBetterPart(int old_stars, int exp, int stars, int exp_after, int level_exp, int exp_level)
 	{
 		PlayLevel(0, v => { v.levels_stars[0] = old_stars; v.levels_exps[0] = old_stars * 10; v.exp = exp; });

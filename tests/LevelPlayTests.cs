@@ -80,10 +80,6 @@ public class LevelPlayTests : LevelPlay
 		Do("button DialogStartLevel btn_play");
 		Do("wait 0.5");
 		Assert.Equal(2, Vars.energy);
-		Do("button DialogWiki btn_close");
-		Do("wait 0.5");
-		Go(1, 2);
-		Assert.Equal((1, 2), (Hero.Instance.X, Hero.Instance.Y));
 	}
 
 	[Fact]

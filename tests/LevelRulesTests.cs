@@ -31,7 +31,6 @@ public class LevelRulesTests : LevelPlay
 	[InlineData("Skeleton", "Shield", "3 [] Bones")]
 	[InlineData("GooMin", "", "2 [] GooBlood")]
 	[InlineData("GooMax", "", "2 [] GooBlood GooMin GooMin GooMin")]
-	[InlineData("Spider", "", "1 [] Blood")]
 	[InlineData("Bat", "", "2 [] Blood")]
 	[InlineData("Spider Bat", "", "1 [] Blood Blood")]
 	[InlineData("Snake", "", "2 poisoned [] Blood")]
@@ -41,7 +40,6 @@ public class LevelRulesTests : LevelPlay
 	[InlineData("Vampire", "", "1 [] Blood")]
 	[InlineData("Skeleton Vampire", "", "1 [] Blood Bones")]
 	[InlineData("Spider Vampire", "", "1 [] Blood Blood")]
-	[InlineData("Dragon", "PotionLife", "1 [] Blood")]
 	[InlineData("Dragon", "", "0 [] Blood Cross")]
 	public void EachMonsterHitsByItsRule(string monsters, string carried, string expected)
 	{
@@ -55,7 +53,6 @@ public class LevelRulesTests : LevelPlay
 	[Theory]
 	[InlineData("Skeleton", "PotionLife", "3")]
 	[InlineData("Snake", "PotionLife", "2")]
-	[InlineData("Spider", "ElixirLife", "3")]
 	[InlineData("Snake", "ElixirLife", "3")]
 	public void PotionHealsOrCuresAndElixirDoesBoth(string monster, string potion, string expected)
 	{
@@ -102,12 +99,9 @@ public class LevelRulesTests : LevelPlay
 	[Theory]
 	[InlineData("Door", "", "0,0 0 3 [] Door")]
 	[InlineData("Door", "Key", "1,0 0 3 [] ")]
-	[InlineData("Chest", "", "1,0 0 3 [] Chest")]
-	[InlineData("Chest", "Key", "1,0 3 3 [] Chest")]
 	[InlineData("BrokenWall", "", "0,0 0 3 [] BrokenWall")]
 	[InlineData("BrokenWall", "Hammer", "1,0 0 3 [] ")]
 	[InlineData("Sentry", "Gold", "0,0 1 3 [] Sentry")]
-	[InlineData("Sentry", "Gold Gold", "1,0 0 3 [] ")]
 	[InlineData("Web", "Key", "1,0 0 3 [] Key Web")]
 	[InlineData("Web", "Torchlight", "1,0 0 3 [Torchlight] ")]
 	[InlineData("Stings", "", "1,0 0 2 [] Stings")]

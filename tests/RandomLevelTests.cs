@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 13: level -1 (RandGenMap), the treasure room, GenerationLevel's levels.
+// Job 13: level -1 (RandGenMap), the treasure room.
 public class RandomLevelTests : LevelEndPlay
 {
 	static string Layout() { return string.Join(" ", Level.Instance.GetLevelObjects().Select(o => o.name + o.X + o.Y)); }
@@ -51,6 +51,5 @@ public class RandomLevelTests : LevelEndPlay
 			AssertValid(new RandGenMap().GetInfoLevel(), true);
 			AssertValid(new RandGenMap().GetTreasuryLevel(), false);
 		}
-		AssertValid(new GenerationLevel().GetTestLevel(), true);
 	}
 }

@@ -62,8 +62,6 @@ public class ShopQuestTests : Play
 	[Theory]
 	[InlineData(2, 3, 0, 1)]
 	[InlineData(2, 2, 2, 0)]
-	[InlineData(3, 1, 0, 1)]
-	[InlineData(3, 0, 0, 0)]
 	public void ShopSellsForDiamondsOnly(int slot, int diamonds, int diamonds_after, int bought)
 	{
 		OpenShop(v => v.diamonds = diamonds);

@@ -1,8 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// A row of icons, one per count (lives, shields, coins in the Hud).
-// The `icon` child is the template: it is hidden and copied, `step` apart, as many times as needed.
 public class ResManager : MonoBehaviour
 {
 	[SerializeField] tk2dSprite icon;

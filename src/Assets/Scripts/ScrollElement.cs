@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// An item of a ScrollManager's list: dragging it scrolls the list.
 public class ScrollElement : MonoBehaviour {
 	[HideInInspector] public ScrollManager scroll_manager;
 

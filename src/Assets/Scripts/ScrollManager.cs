@@ -1,8 +1,5 @@
 using UnityEngine;
 
-// A vertical list that the player drags. It sits on the list's content object and moves it up and down;
-// its ScrollElements (the items) pass it their mouse drags. is_scrolling is true while a drag moves the list,
-// so the item under the mouse does not take the drag for a click.
 public class ScrollManager : MonoBehaviour {
 	public float max_y = 0;
 	[SerializeField] private float min_y = 0;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Robert Penner's easing equations: t - current time, b - start value, c - change, d - duration.
 public static class Easing {
 
 	public static float easeInCubic (float t, float b, float c, float d) {

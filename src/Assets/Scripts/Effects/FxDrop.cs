@@ -1,7 +1,5 @@
 using UnityEngine;
 
-// An item that drops away: it jumps a little, falls, fades out and destroys itself.
-// On the "FxDropItem" prefab `sprite` is wired; added at runtime it uses the object's own sprite.
 public class FxDrop : MonoBehaviour {
 	public tk2dSprite sprite;
 	[SerializeField] private float time = 1f;

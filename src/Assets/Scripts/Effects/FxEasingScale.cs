@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Shows (scales up from 0 with a slight overshoot) or hides (scales down to 0) the object it sits on.
 public class FxEasingScale : MonoBehaviour {
 	[SerializeField] private bool visible = false;
 	[SerializeField] private float time = 0.3f;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A star of the level-completed dialog: hidden at first, then shown with a pop (after a delay) or at once.
 public class FxGetStar : MonoBehaviour {
 	[SerializeField] private float time = 0.4f;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The meteor of the meteor scroll: falls from `from` onto `to`, burns the target there and destroys itself.
 public class FxMeteorit : MonoBehaviour {
 	[SerializeField] private float time = 0.5f;
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// A picked up item that flies up, fades out and destroys itself ("FxPickUpItem" prefab).
 public class FxPickUpItem : MonoBehaviour {
 	public tk2dSprite sprite;
 	[SerializeField] private float time = 1f;
@@ -8,12 +7,6 @@ public class FxPickUpItem : MonoBehaviour {
 
 	private Vector3 pos_base;
 	private float timer;
-
-	void Awake () {
-		if (sprite == null) {
-			sprite = GetComponent<tk2dSprite>();
-		}
-	}
 
 	void Start () {
 		pos_base = transform.position;

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Pops the object it sits on: its scale swells by `scale` and back in `time` seconds (again and again when looped).
 public class FxPopup : MonoBehaviour {
 	[SerializeField] private bool loop = false;
 	[SerializeField] private float scale = 0.2f;

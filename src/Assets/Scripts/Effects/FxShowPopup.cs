@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// Makes the object it sits on appear: its scale grows elastically from 0 to its own scale.
 public class FxShowPopup : MonoBehaviour {
 	[SerializeField] private float time = 0.6f;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-// Plays the frames of a breaking wall ("wall_1" -> "wall_1_1" ... "wall_1_4") once, then destroys itself ("FxWallBroken" prefab).
 public class ImagesChanger : MonoBehaviour {
 	[SerializeField] private tk2dSprite sprite;
 	[SerializeField] private int frame_count = 4;
@@ -10,12 +9,6 @@ public class ImagesChanger : MonoBehaviour {
 	private List<string> frames = new List<string>();
 	private int frame;
 	private float timer;
-
-	void Awake () {
-		if (sprite == null) {
-			sprite = GetComponent<tk2dSprite>();
-		}
-	}
 
 	public void SetSprites (string sprite_name) {
 		frames.Clear();

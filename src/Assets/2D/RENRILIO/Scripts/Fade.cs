@@ -2,9 +2,6 @@ using UnityEngine;
 
 public delegate void FadeEvent();
 
-// A full-screen fade sprite. SetWork runs its alpha from one value to another in a given time:
-// at 0 the scene is shown (OnFinishShowFade), at 1 it is hidden (OnFinishHideFade).
-// SetTargetAlpha eases the alpha towards a value (the dimmer behind a dialog).
 public class Fade : MonoBehaviour
 {
 	[SerializeField] tk2dSprite sprite;
@@ -24,10 +21,6 @@ public class Fade : MonoBehaviour
 
 	void Awake()
 	{
-		if (sprite == null)
-		{
-			sprite = GetComponent<tk2dSprite>();
-		}
 		SetAlpha(0);
 	}
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// The game's save store
 public static class SPlayerPrefs
 {
 	public static void SetString(string key, string value)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-// Save data: Saver writes it with XmlSerializer
 public class Variables
 {
 	// money and energy
