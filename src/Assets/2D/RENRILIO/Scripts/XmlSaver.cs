@@ -3,7 +3,6 @@ using System.IO;
 using System.Xml.Serialization;
 using UnityEngine;
 
-// Reads and writes the level pack (Resources/levels.xml)
 public class XmlSaver
 {
 	static XmlSerializer serializer = new XmlSerializer(typeof(List<InfoLevel>), new XmlRootAttribute("levels"));
