@@ -22,6 +22,7 @@ namespace UnityEngine
 
 		internal static readonly List<GameObject> objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
+		internal static readonly List<AudioSource> sources = new List<AudioSource>();
 		internal static string pending_load;
 		static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		static readonly List<(MonoBehaviour owner, string method, double due)> invokes = new List<(MonoBehaviour, string, double)>();
@@ -42,7 +43,7 @@ namespace UnityEngine
 			if (pending_load != null) LoadPending();
 			StartPending();
 			SendToRunning("Update");
-			foreach (AudioSource s in objects.SelectMany(g => g.components).OfType<AudioSource>().ToArray())
+			foreach (AudioSource s in sources.ToArray())
 				if (s.isPlaying && Runs(s)) s.Advance(dt);
 			StepCoroutines();
 			RunInvokes();
@@ -198,6 +199,7 @@ namespace UnityEngine
 		{
 			objects.RemoveAll(g => g.destroyed);
 			behaviours.RemoveAll(b => b.destroyed);
+			sources.RemoveAll(s => s.destroyed);
 		}
 
 		// ---- Instantiate: deep copy of the tree, serialized fields copied, inner references remapped ----
@@ -424,6 +426,7 @@ namespace UnityEngine
 			}
 			objects.Clear();
 			behaviours.Clear();
+			sources.Clear();
 			coroutines.Clear();
 			invokes.Clear();
 			destroy_queue.Clear();

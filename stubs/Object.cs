@@ -109,6 +109,7 @@ namespace UnityEngine
 			c.go = this;
 			components.Add(c);
 			if (c is MonoBehaviour mb) EngineHost.behaviours.Add(mb);
+			if (c is AudioSource s) EngineHost.sources.Add(s);
 			return c;
 		}
 
