@@ -28,6 +28,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] Material m_material;
 		public Material material { get { return m_material ??= new Material { name = name + " (Instance)" }; } }
+		public string sortingLayerName { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }

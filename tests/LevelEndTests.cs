@@ -63,12 +63,11 @@ public class LevelEndTests : LevelEndPlay
 	}
 
 	// Level 1 again: the stars by the steps left (13: 3, 7: 2, 3: 1) are saved only when better; the exp is
-	// 10 a star less the exp the level gave before, a level up at 100. (exp -1: not checked; a worse run
-	// still gets its whole exp, as the code has it.)
+	// 10 a star less the exp the level gave before (none for a worse run), a level up at 100.
 	[Theory]
 	[InlineData(0, 0, 3, 30, 30, 1)]
 	[InlineData(3, 0, 3, 0, 30, 1)]
-	[InlineData(3, 0, 1, -1, 30, 1)]
+	[InlineData(3, 0, 1, 0, 30, 1)]
 	public void StarsSavedOnlyWhenBetterAndExpForTheBetterPart(int old_stars, int exp, int stars, int exp_after, int level_exp, int exp_level)
 	{
 		PlayLevel(0, v => { v.levels_stars[0] = old_stars; v.levels_exps[0] = old_stars * 10; v.exp = exp; });
@@ -80,7 +79,7 @@ public class LevelEndTests : LevelEndPlay
 		Assert.Equal(stars < 3, !Shown("DialogLevelCompleted/star3"));
 		Assert.Equal(Math.Max(old_stars, stars), Vars.levels_stars[0]);
 		Assert.Equal(level_exp, Vars.levels_exps[0]);
-		if (exp_after >= 0) Assert.Equal(exp_after, Vars.exp);
+		Assert.Equal(exp_after, Vars.exp);
 		Assert.Equal(exp_level, Vars.exp_level);
 	}
 

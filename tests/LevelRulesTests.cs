@@ -115,6 +115,19 @@ public class LevelRulesTests : LevelPlay
 		Assert.Equal(expected, Hero_() + " " + Hud.Gold + " " + Hud.Life + " [" + Items() + "] " + Left());
 	}
 
+	// a wall holds with an item on it (the way to 2 0 is closed), and with the hero on it (acted on with space):
+	// where the hero gets, walls, what is left
+	[Theory]
+	[InlineData("BrokenWall 1 0, Key 1 0, Wall 0 1", "", "0,0 1 BrokenWall Key")]
+	[InlineData("Wall 1 0, Wall 0 1", "BrokenWall", "0,0 2 BrokenWall")]
+	[InlineData("Wall 1 0, Wall 0 1", "Wall", "0,0 3 ")]
+	public void WallsHoldWithSomethingOnThem(string objects, string under_hero, string expected)
+	{
+		PlayCustom(objects, under_hero);
+		Go(2, 0);
+		Assert.Equal(expected, Hero_() + " " + Level.Instance.GetLevelObjects("Wall").Count + " " + Left());
+	}
+
 	[Fact]
 	public void SecretWallOpensOnlyWhenClicked()
 	{

@@ -54,7 +54,7 @@ public class DialogLevelCompleted : DialogBase
 		int iter = 0;
 		for(int i = 0; i < fx_get_stars.Count; i++)
 		{
-			if(i + 1 > old_stars)
+			if(i + 1 > old_stars && i < stars)
 			{
 				fx_get_stars[i].Show(iter * 0.3f);
 				iter++;

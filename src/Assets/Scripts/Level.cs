@@ -224,9 +224,9 @@ public class Level : ButtonListener
 			Hud.Instance.Init();
 			
 		} else if (is_treasury_level == false && current_level_num >= 0 && current_level_num < StorageLevels.Instance.levels.Count) {
-			current_info_level = StorageLevels.Instance.levels[play_level_num];
+			current_info_level = StorageLevels.Instance.levels[level_num];
 			CreateLevel(current_info_level);			
-			current_level_num = play_level_num;
+			current_level_num = level_num;
 			Hud.Instance.steps_left = GetNeedSteps();
 			Hud.Instance.UpdateTextStep();
 			play_level_num = -1;		
@@ -594,6 +594,8 @@ public class Level : ButtonListener
 		if (add_exp >= need_exp) {
 		    v.levels_exps[current_level_num] = add_exp;
 		    add_exp -= need_exp;
+		} else {
+		    add_exp = 0;
 		}
 		
 		int cur_exp       = Saver.Instance.vars.exp;
@@ -655,6 +657,7 @@ public class Level : ButtonListener
         rend.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), pivot, 1); 
         if (sortLayer == "")
             {sortLayer = "Default";}
+        rend.sortingLayerName = sortLayer;
         obj.transform.position = new Vector3(x, y, 0);    
         return obj;
     }
@@ -850,7 +853,7 @@ public class Level : ButtonListener
 				float resistance = 0;
 				los = GetLevelObjects(x, y);
 				for (int i = 0; i < los.Count; i++) {
-					is_blocked = los[i].IsBlock();
+					is_blocked = is_blocked || los[i].IsBlock();
 					float los_res = los[i].GetResistance();					
 					if (los_res > resistance) {
 						resistance = los_res;

@@ -605,11 +605,11 @@ public class LevelObject : MonoBehaviour
             timer += Time.deltaTime;
 
             float t = timer / time;
-            float easing = Easing.easeOutCubic(t, 0, 1, 1);
             if (t > 1)
             {
                 t = 1;
             }
+            float easing = Easing.easeOutCubic(t, 0, 1, 1);
 
             sprite.transform.localPosition = spr_start + (spr_finish - spr_start) * easing;
             if (shadow)
@@ -656,9 +656,9 @@ public class LevelObject : MonoBehaviour
                 break;
             case "Wall":
                 {
-                    Delete();
                     if (Hud.Instance.FindItem("bonus_fire_hammer"))
                     {
+                        Delete();
                         ShowFxBrokenWall();
                         Destroy(gameObject);
                     }
@@ -666,15 +666,16 @@ public class LevelObject : MonoBehaviour
                 break;
             case "BrokenWall":
                 {
-                    Delete();
                     if (Hud.Instance.FindItem("Hammer"))
                     {
+                        Delete();
                         Hud.Instance.RemoveItemByName("Hammer", true);
                         ShowFxBrokenWall();
                         Destroy(gameObject);
                     }
                     else if (Hud.Instance.FindItem("bonus_fire_hammer"))
                     {
+                        Delete();
                         ShowFxBrokenWall();
                         Destroy(gameObject);
                     }

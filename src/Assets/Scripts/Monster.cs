@@ -224,6 +224,7 @@ public class Monster : LevelObject
     public void MonsterUpdate()
     {
         timer += Time.deltaTime;
+        UpdateSkull();
     }
 
     public override void Step()

@@ -76,7 +76,7 @@ public class GenerationLevel {
 		int num_walls = 20;
 		for (int i=0; i<num_walls; i++) {
 			Vector2 pos = GetRandomFreePlace(0);
-			if (pos.x > 0) {
+			if (pos.x >= 0) {
 				SetWall((int)pos.x, (int)pos.y);
 			}
 		}
