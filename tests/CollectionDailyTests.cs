@@ -89,6 +89,7 @@ public class CollectionDailyTests : Play
 		OpenMap(1, 1);
 		Assert.Equal("Day 3", Text("DialogDailyReward/day_3/DailyFloor (Clone)/txt_day_n"));
 		Do("wait 3");
+		Assert.Equal(0, Alpha("DialogDailyReward/day_3/DailyFloor (Clone)/fade"));   // the day's floor lit
 		Assert.Equal(3, Find("DialogDailyReward/day_3/DailyFloor (Clone)/reward_pos").transform.childCount);
 		Assert.Equal(3, Rewards());
 		Assert.Equal(2, Vars.reward_days_combo);

@@ -37,7 +37,7 @@ public class EnergyPanel : ButtonListener {
 				color.a = 0.2f;
 			}else{
 				color.a = 1;
-				if (i + 1 > add_energy){
+				if (i + 1 > vars.energy - add_energy){
 					fx_popups[i].Play();
 				}
 			}

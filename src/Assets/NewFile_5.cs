@@ -28,6 +28,7 @@ public class Langs{
 			}
 			StreamReader cardReader = File.OpenText(path);
 			text = cardReader.ReadToEnd();
+			cardReader.Close();
 		}else{
 			TextAsset res = Resources.Load<TextAsset>("langs");
 			if (res == null){

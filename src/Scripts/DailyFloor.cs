@@ -93,6 +93,10 @@ public class DailyFloor : MonoBehaviour {
 		fade_timer += Time.deltaTime;
 		float t = fade_timer / fade_time;
 		if (t > 1) { t = 1; }
+		float value = fade_start + (fade_finish - fade_start) * t;
+		Color c = fade.color;
+		c.a = value;
+		fade.color = c;
 		
 		if (t >= 1.0f) {
 			fade_time = 0;

@@ -24,6 +24,10 @@ public class DialogManager : MonoBehaviour
 
 	T GetT<T>(DialogBase dlg)
 	{
+		if(dlg == null)
+		{
+			return default(T);
+		}
 		return dlg.GetComponent<T>();
 	}
 
@@ -129,7 +133,7 @@ public class DialogManager : MonoBehaviour
 			{
 				dlg.Hide();
 				showing_dialogs.Remove(dlg);
-				z += 200;
+				z += dlg.fade ? 200 : 100;
 				show_next_dialog_timer = 0.0f;
 				break;
 			}

@@ -195,7 +195,7 @@ public class GlobalMap : ButtonListener {
 					int tmp_num = vars.levels_stars[free_level-1];
 					vars.levels_stars[free_level-1] = 0;
 					vars.exp = vars.GetStarsCount() * 10;
-					vars.exp_level = vars.exp / vars.max_exp;
+					vars.exp_level = vars.exp / vars.max_exp + 1;
 					vars.exp = vars.exp % vars.max_exp;
 					ClearLevelRooms();
 					CreateLevelRooms();
@@ -219,6 +219,7 @@ public class GlobalMap : ButtonListener {
 			if (tut_timer > 1.0f) {
 				ShowDialogTutotialHelp();
 				tut_id_for_show = string.Empty;
+				tut_timer = 0;
 			}
 		}
 

@@ -211,6 +211,7 @@ public class DialogCollections : DialogBase {
         {
             Destroy(slots[i].gameObject);
         }
+        slots.Clear();
         Variables vars = Saver.Instance.vars;
         vars.collections.Clear();
         vars.collection_num = 0;
@@ -257,7 +258,7 @@ public class DialogCollections : DialogBase {
                 string jewel_id = ic.prices_ids[j];
                 int need_count = ic.prices_counts[j];
                 int jewel_count = vars.GetBadItemCount(jewel_id);
-                if (jewel_count >= need_count)
+                if (jewel_count < need_count)
                 {
                     needs_jewels.Add(jewel_id);
                 }

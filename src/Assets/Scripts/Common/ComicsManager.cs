@@ -79,7 +79,7 @@ public class ComicsManager : MonoBehaviour {
 		SceneManager.Instance.LoadScene("GlobalMap");
 		this.loading = true;
 		this.to_close_after_fade = true;
-		this.StartShowFade();
+		this.StartCoroutine(this.StartShowFade());
 	}
 
 	private void PlayGame () {

@@ -20,7 +20,7 @@ public class Anim : MonoBehaviour {
 			frames.Add(n);
 		}
 
-		frame = Random.Range(1, frame_count);
+		frame = Random.Range(0, frame_count);
 
 		sprite.SetSprite (frames[frame]);
 	}

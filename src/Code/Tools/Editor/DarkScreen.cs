@@ -22,11 +22,15 @@ public class DarkScreen : MonoBehaviour {
 	}
 
 	public void FastShow() {
+		show = true;
+		hide = false;
 		alpha = 1f;
 		GetComponent<Renderer>().material.color = new Color (1f, 1f, 1f, alpha);
 	}
 
 	public void FastHide() {
+		show = false;
+		hide = true;
 		alpha = 0f;
 		GetComponent<Renderer>().material.color = new Color (1f, 1f, 1f, alpha);
 	}

@@ -17,6 +17,7 @@ public class CircleFade : MonoBehaviour {
 
 	public void Show() {
 		timer = 0f;
+		time = 0.5f;
 		show = true;
 	}
 

@@ -73,6 +73,7 @@ public class Saver
 
 			XmlSerializer serializer = new XmlSerializer(typeof(Variables));
 			
+			if (data != string.Empty)
 			try
 			{
 				TextReader textReader = new StringReader(data);

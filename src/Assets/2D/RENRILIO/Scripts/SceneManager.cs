@@ -104,7 +104,7 @@ public class SceneManager : MonoBehaviour
         // debug ----------------------------------------
         if (GlobalGame.use_screenshot && Input.GetKeyDown(KeyCode.F12))
         {
-            Application.CaptureScreenshot(Application.dataPath + UnityEngine.Random.Range(0, 999999).ToString() + ".png");
+            Application.CaptureScreenshot(Application.dataPath + "/" + UnityEngine.Random.Range(0, 999999).ToString() + ".png");
         }
 
 		// Update vars

@@ -168,7 +168,9 @@ public class DialogStartLevel : DialogBase {
 			if(GlobalGame.take_energy_before_play_level){
 				if(vars.energy > 0){
 					//play
-					vars.ChangeEnergy(-1);
+					if(!GlobalGame.show_dialog_start_level_in_global_map || Level.IsCanPlayLevelAtExpLevel(level_num)){
+						vars.ChangeEnergy(-1);
+					}
 					PlayLevel();
 					Close();
 				} else {

@@ -138,7 +138,9 @@ public class DialogStartLevelOnGlobalMap : DialogBase {
 			if(GlobalGame.take_energy_before_play_level){
 				if(vars.energy > 0){
 					//play
-					vars.ChangeEnergy(-1);
+					if(Level.IsCanPlayLevelAtExpLevel(level_num)){
+						vars.ChangeEnergy(-1);
+					}
 					PlayLevel();
 					Close();
 				} else {

@@ -47,6 +47,8 @@ public class DialogTutorialHelp : DialogBase {
 			}
 			if(circle_fade){
 				circle_fade.transform.SetParent(transform);
+				pos -= transform.position;
+				pos.z = 100f;
 				circle_fade.transform.localPosition = pos;
 				circle_fade.Show();
 			}
