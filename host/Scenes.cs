@@ -369,7 +369,7 @@ static class Scenes
 		string[] btns = buttons["EditManager"].Split(' ');
 		for (int i = 0; i < btns.Length; i++) Wire.Btn(btns[i], go, -5.4f + i * 0.9f, -4);
 		GameObject list = Wire.Go("level_btns_panel", go, -5, 3.2f);
-		Wire.Set(Wire.scene_listener, "levels_panel_bottom", Wire.Go("levels_panel_bottom", list, 0, -6.6f));   // moves with the list
+		Wire.Set(Wire.scene_listener, "levels_panel_bottom", Wire.Go("levels_panel_bottom", go, -5, -3.4f));   // the list's visible bottom
 		GameObject scroll = Wire.Go("scroll_panel", null, -3.7f, 0);
 		Wire.Add<EditScrollPanel>(scroll);
 		Wire.Spr("btn_scroll", scroll, 0, 2.827f);

@@ -409,8 +409,8 @@ public class EdManager : ButtonListener {
 			timer += Time.deltaTime;
 			float t = timer / time;
 
-			float easing = Easing.EaseOutExpo(t, 0, 1, 1);
 			if (t>1) t = 1;
+			float easing = Easing.EaseOutExpo(t, 0, 1, 1);
 
 			Vector3 pos = start + (finish - start) * easing;
 			pos.z = MainCamera.Instance.transform.position.z;

@@ -365,6 +365,7 @@ public class EditManager : ButtonListener {
 
 		SpriteRenderer spr_rend = spr.GetComponent<SpriteRenderer>();
 		spr_rend.sprite = Sprite.Create (texture, new Rect (0f, 0f, texture.width, texture.height), pivot);
+		spr_rend.sortingLayerName = sortLayer;
 		spr.transform.position = new Vector3 (x, y, 0f);
 
 		return spr;
@@ -492,7 +493,7 @@ public class EditManager : ButtonListener {
 	public void SetLevelBtnsPos(float k) {
 		float panel_size_y = btns_levels.Count * 1.05f;
 
-		float scroll_panel_size_y = level_btns_panel.transform.position.y - levels_panel_bottom.transform.position.y;
+		float scroll_panel_size_y = base_pos_level_btns_panel_y - levels_panel_bottom.transform.position.y;
 
 		Vector3 pos = level_btns_panel.transform.position;
 		if (panel_size_y < scroll_panel_size_y) {
