@@ -57,9 +57,9 @@ public class Saver
 		XmlSerializer x = new XmlSerializer(typeof(Variables));
 		TextWriter textWrite = new StringWriter();
 		x.Serialize(textWrite, this.vars);
-		SPlayerPrefs.SetString("save", textWrite.ToString());//texwrite - сериализованный объект
+		PlayerPrefs.SetString("save", textWrite.ToString());//texwrite - сериализованный объект
 
-		SPlayerPrefs.Save();
+		PlayerPrefs.Save();
 	}
 	
 	// Load
@@ -67,9 +67,9 @@ public class Saver
 	{
 		Debug.Log("Load");
 
-		if (SPlayerPrefs.HasKey("save"))
+		if (PlayerPrefs.HasKey("save"))
 		{
-			string data = SPlayerPrefs.GetString("save");
+			string data = PlayerPrefs.GetString("save");
 
 			XmlSerializer serializer = new XmlSerializer(typeof(Variables));
 			
