@@ -33,8 +33,8 @@ public class CollectionDailyTests : Play
 		Assert.Equal(first.good_id, Sprite("DialogExchange/slot_collection_pos/SlotCollection (Clone)/img_good"));
 		Do("button DialogExchange btn_yes");
 		Do("wait 3");
-		Assert.Equal(0, Vars.GetBadItemCount("jewel_1"));
-		Assert.Equal(1, first.good_id == "diamond" ? Vars.diamonds : Vars.GetBadItemCount(first.good_id));
+		Assert.Equal(0, Vars.GetBagItemCount("jewel_1"));
+		Assert.Equal(1, first.good_id == "diamond" ? Vars.diamonds : Vars.GetBagItemCount(first.good_id));
 		Assert.DoesNotContain(first, Vars.collections);
 		Assert.Equal(4, Vars.collections.Count);
 		Assert.Equal(4, Find("DialogCollections/content").transform.childCount);
@@ -61,7 +61,7 @@ public class CollectionDailyTests : Play
 		Do("wait 1");
 		Assert.Equal(2, Vars.diamonds);
 		Assert.Equal("jewel_2 jewel_4", string.Join(" ", Vars.bag_items));
-		Assert.Equal(1, Vars.GetBadItemCount("jewel_2"));
+		Assert.Equal(1, Vars.GetBagItemCount("jewel_2"));
 		Assert.Equal(4, Vars.collections.Count);
 		Assert.Equal("bag_item_food_1", Vars.collections[0].good_id);
 	}

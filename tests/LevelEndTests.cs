@@ -181,7 +181,7 @@ public class LevelEndTests : LevelEndPlay
 			for (int i = 0; i < 3; i++) Walk(5, 2);
 			Do("wait 1");
 			Assert.True(Shown("DialogLevelCompleted"));
-			Assert.Equal(1, Vars.GetBadItemCount("jewel_1"));
+			Assert.Equal(1, Vars.GetBagItemCount("jewel_1"));
 			return;
 		}
 		Do("button Level btn_options");
@@ -190,7 +190,7 @@ public class LevelEndTests : LevelEndPlay
 		if (take_jewel) Do("button DialogQuitToMap btn_quit");
 		Do("wait 3");
 		Assert.Equal("GlobalMap", Application.loadedLevelName);
-		Assert.Equal(0, Vars.GetBadItemCount("jewel_1"));
+		Assert.Equal(0, Vars.GetBagItemCount("jewel_1"));
 	}
 
 	// Ten played levels with the treasury: the map marks level 11; its ladder leads to the treasure room,

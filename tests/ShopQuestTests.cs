@@ -21,7 +21,7 @@ public class ShopQuestTests : Play
 		Assert.Equal("1", Text("MarketSlot (Clone)[3]/txt_price"));
 		Do("button MarketSlot (Clone)[3] btn_buy");
 		Assert.Equal(1, Vars.diamonds);
-		Assert.Equal(1, Vars.GetBadItemCount("bonus_extra_coin"));
+		Assert.Equal(1, Vars.GetBagItemCount("bonus_extra_coin"));
 		Do("button DialogShop btn_close");
 		Do("wait 1");
 
@@ -33,7 +33,7 @@ public class ShopQuestTests : Play
 		Do("wait 1");
 		Assert.Equal("bonus_extra_coin", Sprite("DialogUseBonus/img_card"));
 		Do("wait 4");
-		Assert.Equal(0, Vars.GetBadItemCount("bonus_extra_coin"));
+		Assert.Equal(0, Vars.GetBagItemCount("bonus_extra_coin"));
 		Assert.NotNull(Find("Level/Gold"));
 
 		Do("button Level btn_market");
@@ -55,7 +55,7 @@ public class ShopQuestTests : Play
 		Do("button GlobalMap btn_shop");
 		Do("wait 1");
 		Do("button MarketSlot (Clone)[0] btn_buy");
-		Assert.Equal((0, 1), (Vars.diamonds, Vars.GetBadItemCount(Sprite("MarketSlot (Clone)[0]/item_image"))));
+		Assert.Equal((0, 1), (Vars.diamonds, Vars.GetBagItemCount(Sprite("MarketSlot (Clone)[0]/item_image"))));
 	}
 
 	// slots: apple, bread, roast, extra coin, diamond
@@ -68,7 +68,7 @@ public class ShopQuestTests : Play
 		string id = Sprite("MarketSlot (Clone)[" + slot + "]/item_image");
 		Do("button MarketSlot (Clone)[" + slot + "] btn_buy");
 		Assert.Equal(diamonds_after, Vars.diamonds);
-		Assert.Equal(bought, Vars.GetBadItemCount(id));
+		Assert.Equal(bought, Vars.GetBagItemCount(id));
 		Assert.Equal(bought, Quest(Info.quest_to_buy_10_bag_items));
 	}
 

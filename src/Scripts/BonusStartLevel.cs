@@ -26,7 +26,7 @@ public class BonusStartLevel : ButtonListener {
 	public void Set(string _id) {
 		Variables vars = Saver.Instance.vars;
 		id = _id;
-		count = vars.GetBadItemCount(id);
+		count = vars.GetBagItemCount(id);
 		txt_count.text = count.ToString();
 		Use(false);
 		item.SetSprite(id);

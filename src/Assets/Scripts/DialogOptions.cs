@@ -21,21 +21,21 @@ public class DialogOptions : DialogBase
         {
             case "btn_sound":
                 {
-                    bool ont = Saver.Instance.vars.sound_on;
-                    ont = !ont;
-                    SoundManager.Instance.SetSoundOn(ont);
-                    sound_off.SetActive(!ont);
-                    Saver.Instance.vars.sound_on = ont;
+                    bool sound_on = Saver.Instance.vars.sound_on;
+                    sound_on = !sound_on;
+                    SoundManager.Instance.SetSoundOn(sound_on);
+                    sound_off.SetActive(!sound_on);
+                    Saver.Instance.vars.sound_on = sound_on;
                 }
                 break;
 
             case "btn_music":
                 {
-                    bool ont = Saver.Instance.vars.music_on;
-                    ont = !ont;
-                    SoundManager.Instance.SetMusicOn(ont);
-                    music_off.SetActive(!ont);
-                    Saver.Instance.vars.music_on = ont;
+                    bool music_on = Saver.Instance.vars.music_on;
+                    music_on = !music_on;
+                    SoundManager.Instance.SetMusicOn(music_on);
+                    music_off.SetActive(!music_on);
+                    Saver.Instance.vars.music_on = music_on;
                 }
                 break;
                 

@@ -228,7 +228,7 @@ public class GlobalMap : ButtonListener {
 		foreach (InfoCollection collection in Saver.Instance.vars.collections) {
 			bool is_collection_matched = true;
 			for (int j=0; j<collection.prices_ids.Count; j++) {
-				int item_count = Saver.Instance.vars.GetBadItemCount (collection.prices_ids[j]);
+				int item_count = Saver.Instance.vars.GetBagItemCount (collection.prices_ids[j]);
 				int price = collection.prices_counts[j];
 				if (item_count < price) {
 					is_collection_matched = false;

@@ -152,13 +152,13 @@ public class Level : ButtonListener
 		}
 		
 		is_use_bonus = true;
-		DialogUseBonus else_dialog = null;
+		DialogUseBonus dialog_use_bonus = null;
 		DialogBase db = DialogManager.Instance.ShowDialog("DialogUseBonus", true);
 		if (db != null) {
-			else_dialog = db.GetComponent<DialogUseBonus>();
+			dialog_use_bonus = db.GetComponent<DialogUseBonus>();
 		}
-		if (else_dialog != null) {
-			else_dialog.Set(bonuses);
+		if (dialog_use_bonus != null) {
+			dialog_use_bonus.Set(bonuses);
 			bonuses.Clear();
 		}
 	}
@@ -786,18 +786,18 @@ public class Level : ButtonListener
 
 	public void SortLevelObjects()
 	{
-		int max_index = 0;
+		int min_index = 0;
 		for (int i = 0; i < level_objects.Count - 1; i++) {
-			max_index = i;
+			min_index = i;
 			for (int j = i + 1; j < level_objects.Count; j++) {
-				if (level_objects[j].transform.position.y < level_objects[max_index].transform.position.y) {
-					max_index = j;
+				if (level_objects[j].transform.position.y < level_objects[min_index].transform.position.y) {
+					min_index = j;
 				}
 			}
-			if (max_index != i) {
+			if (min_index != i) {
 				LevelObject t = level_objects[i];
-				level_objects[i] = level_objects[max_index];
-				level_objects[max_index] = t;
+				level_objects[i] = level_objects[min_index];
+				level_objects[min_index] = t;
 			}
 		}
 		

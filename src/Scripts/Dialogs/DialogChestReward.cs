@@ -35,9 +35,9 @@ public class DialogChestReward : DialogBase {
         }
 
         int food_count = 0;
-        food_count += vars.GetBadItemCount("bag_item_food_1") * Info.food_1;
-        food_count += vars.GetBadItemCount("bag_item_food_2") * Info.food_2;
-        food_count += vars.GetBadItemCount("bag_item_food_3") * Info.food_3;
+        food_count += vars.GetBagItemCount("bag_item_food_1") * Info.food_1;
+        food_count += vars.GetBagItemCount("bag_item_food_2") * Info.food_2;
+        food_count += vars.GetBagItemCount("bag_item_food_3") * Info.food_3;
 
         if (with_help || food_count >= Info.max_food_for_chest_reward)
         {

@@ -200,7 +200,7 @@ public class DialogCollections : DialogBase {
         Variables vars = Saver.Instance.vars;
         List<string> jewels_names = Info.GetJewelsNames();
         for (int i = 0; i < jewels_names.Count; i++) {
-            vars.ChangeBagItem(jewels_names[i], -vars.GetBadItemCount(jewels_names[i]));
+            vars.ChangeBagItem(jewels_names[i], -vars.GetBagItemCount(jewels_names[i]));
         }
 
         UpdateSlots();
@@ -257,7 +257,7 @@ public class DialogCollections : DialogBase {
             {
                 string jewel_id = ic.prices_ids[j];
                 int need_count = ic.prices_counts[j];
-                int jewel_count = vars.GetBadItemCount(jewel_id);
+                int jewel_count = vars.GetBagItemCount(jewel_id);
                 if (jewel_count < need_count)
                 {
                     needs_jewels.Add(jewel_id);

@@ -35,7 +35,7 @@ public class SlotCollection : ButtonListener
             bool have_price = i < collection.prices_ids.Count;
             prices[i].gameObject.SetActive(have_price);
             if (have_price)
-                prices[i].Set(collection.prices_ids[i], vars.GetBadItemCount(collection.prices_ids[i]), collection.prices_counts[i]);
+                prices[i].Set(collection.prices_ids[i], vars.GetBagItemCount(collection.prices_ids[i]), collection.prices_counts[i]);
         }
         img_good.SetSprite(collection.good_id);
         txt_good_count.text = collection.good_count.ToString();
@@ -47,7 +47,7 @@ public class SlotCollection : ButtonListener
         Variables vars = Saver.Instance.vars;
         for (int i = 0; i < collection.prices_ids.Count; i++)
         {
-            if (vars.GetBadItemCount(collection.prices_ids[i]) < collection.prices_counts[i])
+            if (vars.GetBagItemCount(collection.prices_ids[i]) < collection.prices_counts[i])
                 return false;
         }
         return true;

@@ -120,7 +120,7 @@ public class RandGenMap
 	
 	void SetAngles(int count)
 	{
-		int [,]aaa = new int[6, 6] {
+		int[,] corners = new int[6, 6] {
 			{1,0,1,2,0,2},
 			{0,1,0,0,2,0},
 			{1,0,0,0,0,2},
@@ -130,20 +130,20 @@ public class RandGenMap
 		
 		for (int a = 1; a <= 4; a++)
 		{
-			List<Vector2>list_1 = new List<Vector2>();
+			List<Vector2> places = new List<Vector2>();
 			for (int x = 0; x < 6; x++)
 			{
 				for (int y = 0; y < 6; y++)
 				{
-					if (aaa[x,y] == a)
+					if (corners[x,y] == a)
 					{
-						list_1.Add(new Vector2(x, y));
+						places.Add(new Vector2(x, y));
 					}
 				}
 			}
-			if (list_1.Count > 0)
+			if (places.Count > 0)
 			{
-				Vector2 pos = list_1[UnityEngine.Random.Range(0, list_1.Count)];
+				Vector2 pos = places[UnityEngine.Random.Range(0, places.Count)];
 				this.SetWall(pos.x, pos.y);
 			}
 		}

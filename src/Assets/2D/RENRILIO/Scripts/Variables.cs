@@ -217,7 +217,7 @@ public class Variables
 		return bag_items.IndexOf(item_id);
 	}
 
-	public int GetBadItemCount(string item_id)
+	public int GetBagItemCount(string item_id)
 	{
 		int i = GetBagItemIndex(item_id);
 		if (i < 0)

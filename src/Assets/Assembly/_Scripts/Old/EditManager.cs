@@ -427,8 +427,8 @@ public class EditManager : ButtonListener {
 			Vector3 mouse_map_pos = GetMouseMapPos();
 			EditObject edit_obj = GetEditObjectByPos(mouse_map_pos);
 			if (edit_obj == null) {
-				Vector3 wor_m_pos = GetWorldByMap(mouse_map_pos.x, mouse_map_pos.y);
-				move_edit_object.transform.position = wor_m_pos;
+				Vector3 world_pos = GetWorldByMap(mouse_map_pos.x, mouse_map_pos.y);
+				move_edit_object.transform.position = world_pos;
 				move_edit_object.info_object.object_position_x = (int)mouse_map_pos.x;
 				move_edit_object.info_object.object_position_y = (int)mouse_map_pos.y;
 			}
