@@ -33,7 +33,6 @@ public class Hero : LevelObject
 
     private void Start()
     {
-        ;
     }
 
     public override void Init()
@@ -109,12 +108,7 @@ public class Hero : LevelObject
                 
                 if(item)
                 {
-                    InventoryItem iitem = item.GetComponent<InventoryItem>();
-                    
-                    if(iitem)
-                    {
-                        iitem.Use();
-                    }
+                    item.Use();
                 }
             }
         }
@@ -322,9 +316,9 @@ public class Hero : LevelObject
             }
 			
             if (move_dx > 0)
-                transform.localScale = new Vector3(1 * 1, 1, 1);
+                transform.localScale = new Vector3(1, 1, 1);
             else if (move_dx < 0)
-                transform.localScale = new Vector3(-1 * 1, 1, 1);
+                transform.localScale = new Vector3(-1, 1, 1);
         }
         else
         {
@@ -392,9 +386,9 @@ public class Hero : LevelObject
                             SetMoveTarget(X, Y);
                             isMoving = false;
                             if (move_dx > 0)
-                                transform.localScale = new Vector3(1 * 1, 1, 1);
+                                transform.localScale = new Vector3(1, 1, 1);
                             else if (move_dx < 0)
-                                transform.localScale = new Vector3(-1 * 1, 1, 1);
+                                transform.localScale = new Vector3(-1, 1, 1);
 
                             move_dx = 0;
                             move_dy = 0;

@@ -24,7 +24,6 @@ public class Jewel : Item
     
     public void SetRandom()
     {
-        var vars = Saver.Instance.vars;
 		var list = Info.GetJewelsNames();
 
         Set(list[ UnityEngine.Random.Range(0, list.Count)] );

@@ -91,7 +91,7 @@ public class ExpPanel : MonoBehaviour {
 
 	private void DrawExpBar(float k){
 		Vector2 dims = bar_exp.dimensions;
-		dims.x = (float)(20 + 283 * k);
+		dims.x = 20 + 283 * k;
 		bar_exp.dimensions = dims;
 		txt_exp.text = Mathf.Floor(exp).ToString() + " / " + max_exp.ToString();
 		txt_exp_lvl.text = lvl_exp.ToString();

@@ -15,7 +15,6 @@ public class InventoryItem : MonoBehaviour {
 	private GameObject cross;
 
 	public void Use(){
-		Hero hero = Hero.Instance;
 		switch (name){
 		case "AngryRock":
 			break;

@@ -73,7 +73,6 @@ public class Langs{
 		}
 		if (x > -1){
 			for (int i=1;i<height;i++){
-				string current_id = grid[0, i];
 				if (grid[0, i] == id){
 					y = i;
 					break;

@@ -70,7 +70,6 @@ public class BonusStartLevel : ButtonListener {
 
     public override void ButtonPressByName(string btn_name) {
         base.ButtonPressByName(btn_name);
-        Color c = Color.white;
         switch (btn_name) {
             case "btn_use":
                 if (!use && count > 0) {

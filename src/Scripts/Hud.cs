@@ -87,7 +87,6 @@ public class Hud : MonoBehaviour
 		
         if (!GlobalGame.is_steam) {
             float scrw = Screen.width;
-            float scrh = Screen.height;
             Vector3 v = MainCamera.Instance.ScreenToWorldPoint(new Vector3(scrw / 2.0f, 0.0f));
             v.z = 0.0f;
             bottom_core.transform.localPosition = v;
@@ -301,7 +300,7 @@ public class Hud : MonoBehaviour
         else if (life > 0) {
             Level.PlaySound("Bubble");
             Hero he = Hero.Instance;
-            GameObject new_obj = Level.Instance.CreateGameObject("FxHealing", he.transform.position);
+            Level.Instance.CreateGameObject("FxHealing", he.transform.position);
         }
 
         if (Life <= 0) {

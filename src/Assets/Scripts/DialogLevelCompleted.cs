@@ -25,8 +25,6 @@ public class DialogLevelCompleted : DialogBase
 	{
 		exp_panel.adding_delay = 1.5f;
 
-		Variables vars = Saver.Instance.vars;
-
 		if(Saver.Instance.vars.level_jewels.Count > 0)
 		{
 			GameObject gObj = Level.Instance.CreateGameObject("JewelsPanel", jewels_pos.position);
@@ -49,7 +47,7 @@ public class DialogLevelCompleted : DialogBase
 	protected override void FinishShow ()
 	{
 		base.FinishShow ();
-		exp_panel.adding_delay = 0.4f * (float)stars + 1.0f;
+		exp_panel.adding_delay = 0.4f * stars + 1.0f;
 		exp_panel.StartAddingExp(for_add);
 		int iter = 0;
 		for(int i = 0; i < fx_get_stars.Count; i++)

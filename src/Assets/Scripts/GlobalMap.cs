@@ -53,7 +53,7 @@ public class GlobalMap : ButtonListener {
 		InitPackLocks ();
 
 		if (need_show_logo) {
-			GameObject dlg_logo = Instantiate(pref_logo, new Vector3(0, 0, -70), Quaternion.identity) as GameObject;
+			Instantiate(pref_logo, new Vector3(0, 0, -70), Quaternion.identity);
 			need_show_logo = false;
 			FastHideMovingPanels();
 		} else {
@@ -104,7 +104,7 @@ public class GlobalMap : ButtonListener {
 		Variables vars = Saver.Instance.vars;
 		if ((!is_showed_daily_reward) && (vars.showing_daily_bonus)) {
 			is_showed_daily_reward = true;
-			int day = (int)Variables.GetCurrentDay();
+			int day = Variables.GetCurrentDay();
 			int last_day = vars.reward_last_day;
 			if (day != last_day) {
 				if (day == last_day+1) {
@@ -192,7 +192,6 @@ public class GlobalMap : ButtonListener {
 				}
 			} else if (Input.GetKeyDown(KeyCode.Alpha0)) {
 				if ((free_level >= 1) && ((free_level-1) < vars.levels_stars.Count)) {
-					int tmp_num = vars.levels_stars[free_level-1];
 					vars.levels_stars[free_level-1] = 0;
 					vars.exp = vars.GetStarsCount() * 10;
 					vars.exp_level = vars.exp / vars.max_exp + 1;

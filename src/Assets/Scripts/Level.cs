@@ -488,7 +488,7 @@ public class Level : ButtonListener
 		
 		for (int i = 0; i < info_level.objects.Count; i++) {
 			InfoObject lo = info_level.objects[i];
-			LevelObject lev_obj = CreateLevelObject(lo.object_name, lo.object_position_x, lo.object_position_y);
+			CreateLevelObject(lo.object_name, lo.object_position_x, lo.object_position_y);
 		}
 		
 		for (int i = 0; i < level_objects.Count; i++) {
@@ -511,10 +511,6 @@ public class Level : ButtonListener
 		    return;
 		}
 		
-		Variables v = Saver.Instance.vars;
-		
-		
-			
 		is_game_win = true;
 		is_playing = false;
 		Hero.Instance.Hide();		
@@ -698,8 +694,6 @@ public class Level : ButtonListener
 			}
 		}
 				    	    
-    	int dx = Mathf.Abs(Hero.Instance.X - x);
-    	int dy = Mathf.Abs(Hero.Instance.Y - y);
 
     	Hero.Instance.SetMoveTarget(x, y);
 
@@ -895,8 +889,7 @@ public class Level : ButtonListener
 		Vertex start = (Vertex)array.Get(i1, j1);
 		Vertex finish = (Vertex)array.Get(i2, j2);
 		
-		List<Vertex> path = new List<Vertex>();
-		path = p.FindPath(start, finish);
+		List<Vertex> path = p.FindPath(start, finish);
 		if (path != null && path.Count > 0) {
 			return path[0];
 		} 	

@@ -64,8 +64,6 @@ public class LevelObject : MonoBehaviour
 
     public virtual void Init()
     {
-        Variables vars = Saver.Instance.vars;
-
         if (sprite == null)
         {
             sprite = GetComponent<tk2dSprite>();
@@ -78,11 +76,11 @@ public class LevelObject : MonoBehaviour
                 GameObject child_obj = transform.GetChild(i).gameObject;
                 if (child_obj.name == "sprite")
                 {
-                    sprite = child_obj.gameObject.GetComponent<tk2dSprite>();
+                    sprite = child_obj.GetComponent<tk2dSprite>();
                 }
                 else if (child_obj.name == "shadow")
                 {
-                    shadow = child_obj.gameObject.GetComponent<tk2dSprite>();
+                    shadow = child_obj.GetComponent<tk2dSprite>();
                 }
             }
         }

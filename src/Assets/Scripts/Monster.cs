@@ -108,7 +108,7 @@ public class Monster : LevelObject
                             Vector3 fx_pos = transform.position;
                             fx_pos.y += 30;
                             fx_pos.z = Layers.Level_Effects;
-                            GameObject new_fx = Level.Instance.CreateGameObject("FxPoison", fx_pos);
+                            Level.Instance.CreateGameObject("FxPoison", fx_pos);
                         }
                         Defeat();
                     }

@@ -51,7 +51,7 @@ public class GenerationLevel {
 		for (int i=0; i<map.width; i++) {
 			for (int j=0; j<map.height; j++) {
 				object place = map.Get (i, j);
-				if ((place != null) && (((int)place == (int)place_type))) {
+				if ((place != null) && (((int)place == place_type))) {
 					places.Add(new Vector2(i, j));
 				}
 			}

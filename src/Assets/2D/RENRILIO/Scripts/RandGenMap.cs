@@ -258,7 +258,7 @@ public class RandGenMap
 		}
 		
 		this.info_level.objects.Add(new InfoObject(obj_name, x, y));
-		this.map.Set(x, y, (int)1);
+		this.map.Set(x, y, 1);
 	}
 	
 	void SetObject(string obj_name)
@@ -285,7 +285,7 @@ public class RandGenMap
 			if (px > -1)
 			{
 				this.info_level.objects.Add(new InfoObject(str, px, py));
-				this.map.Set(px, py, (int)1);
+				this.map.Set(px, py, 1);
 			}
 		}
 	}
@@ -411,7 +411,7 @@ public class RandGenMap
 		Vector2 p = this.FindFirstPlace(0, array);
 		if (p.x > -1)
 		{
-			array.Set((int)p.x, (int)p.y, (int)1);
+			array.Set((int)p.x, (int)p.y, 1);
 			
 			for (int count = 0; count < 50; count++)
 			{
@@ -430,25 +430,25 @@ public class RandGenMap
 						o = array.Get(x + 1, y);
 						if (o != null && (int)o == 0)
 						{
-							array.Set(x + 1, y, (int)1);
+							array.Set(x + 1, y, 1);
 						}
 						
 						o = array.Get(x, y + 1);
 						if (o != null && (int)o == 0)
 						{
-							array.Set(x, y + 1, (int)1);
+							array.Set(x, y + 1, 1);
 						}
 						
 						o = array.Get(x - 1, y);
 						if (o != null && (int)o == 0)
 						{
-							array.Set(x - 1, y, (int)1);
+							array.Set(x - 1, y, 1);
 						}
 						
 						o = array.Get(x, y - 1);
 						if (o != null && (int)o == 0)
 						{
-							array.Set(x, y - 1, (int)1);
+							array.Set(x, y - 1, 1);
 						}
 					}
 				}

@@ -151,8 +151,8 @@ public class EditManager : ButtonListener {
 	}
 
 	private void CreateJustEditObjectByInfoObject(InfoObject info_obj) {
-		Vector3 map_pos = new Vector3((float)info_obj.object_position_x, 
-		                              (float)info_obj.object_position_y);
+		Vector3 map_pos = new Vector3(info_obj.object_position_x, 
+		                              info_obj.object_position_y);
 
 		Vector3 world_pos = GetWorldByMap(map_pos.x, map_pos.y);
 		
