@@ -113,7 +113,7 @@ public class Ladder : LevelObject
             float t = timer / time;
             if (t > 1f) t = 1f;
 
-            float bright = (1f - (1f + Mathf.Cos(t * 3.1415927f * 2f)) / 2f) * 0.3f;
+            float bright = (1f - (1f + Mathf.Cos(t * Mathf.PI * 2f)) / 2f) * 0.3f;
             door_lock_sprite.color = new Color(bright, bright, bright);
 
             yield return null;

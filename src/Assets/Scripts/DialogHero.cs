@@ -76,7 +76,7 @@ public class DialogHero : DialogBase
 	{
 		Variables vars = Saver.Instance.vars;
 		int stars = vars.GetStarsCount();
-		int exp = stars * 10;
+		int exp = stars * Info.exp_at_one_star_after_compelet_level;
 		int exp_level = exp / vars.max_exp;
 		exp %= vars.max_exp;
 

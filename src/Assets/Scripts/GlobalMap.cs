@@ -183,7 +183,7 @@ public class GlobalMap : ButtonListener {
 					if (Input.GetKeyDown(KeyCode.Alpha2)) {star_num = 2;}
 					if (Input.GetKeyDown(KeyCode.Alpha3)) {star_num = 3;}
 					vars.levels_stars[free_level] = star_num;
-					vars.exp = vars.GetStarsCount() * 10;
+					vars.exp = vars.GetStarsCount() * Info.exp_at_one_star_after_compelet_level;
 					vars.exp_level = vars.exp / vars.max_exp + 1;
 					vars.exp = vars.exp % vars.max_exp;
 					ClearLevelRooms();
@@ -193,7 +193,7 @@ public class GlobalMap : ButtonListener {
 			} else if (Input.GetKeyDown(KeyCode.Alpha0)) {
 				if ((free_level >= 1) && ((free_level-1) < vars.levels_stars.Count)) {
 					vars.levels_stars[free_level-1] = 0;
-					vars.exp = vars.GetStarsCount() * 10;
+					vars.exp = vars.GetStarsCount() * Info.exp_at_one_star_after_compelet_level;
 					vars.exp_level = vars.exp / vars.max_exp + 1;
 					vars.exp = vars.exp % vars.max_exp;
 					ClearLevelRooms();
