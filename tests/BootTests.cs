@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 and 2: the boot from "Logo" through "LoadingLevel", and the comics.
+// The boot from "Logo" through "LoadingLevel", and the comics.
 // The order is LoadingLevel's: a new save sees the comics, then (after their click) level 1 without the map;
 // a later start goes to the map.
 public class BootTests : Play

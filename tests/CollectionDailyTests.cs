@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 17 and 18: collections of jewels, the daily reward.
+// Collections of jewels, the daily reward.
 public class CollectionDailyTests : Play
 {
 	static InfoCollection Collection(string good, int good_count, params (string id, int count)[] prices)

@@ -5,7 +5,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 24-25: the level pack editor ("Editor", EditManager) and the custom level editor ("EdLevel", EdManager).
+// The level pack editor ("Editor", EditManager) and the custom level editor ("EdLevel", EdManager).
 public class EditorTests : Play, IDisposable
 {
 	string data;   // a copy of the built Assets: the pack editor's save writes Resources/levels.xml there

@@ -1,11 +1,11 @@
-// Jobs 19 (energy) and 20 (options and wiki) through the host, and the rules they rest on.
+// Energy, options and the wiki through the host, and the rules they rest on.
 using System;
 using System.Text.RegularExpressions;
 using System.Xml;
 using UnityEngine;
 using Xunit;
 
-// The base of the tests of jobs 19-23, 26 and 27.
+// The base of the tests of the game around the levels (energy, options, save, languages, chits, music, scores).
 public abstract class AroundPlay : Play
 {
 	// the save as if the game had been closed `seconds` ago

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 3: the global map. Packs: levels 1-6 pack 1, 7-9 pack 2 (exp level 7), 10-11 pack 3 (14), 12-14 pack 4 (23).
+// The global map. Packs: levels 1-6 pack 1, 7-9 pack 2 (exp level 7), 10-11 pack 3 (14), 12-14 pack 4 (23).
 public class GlobalMapTests : Play
 {
 	const string ROOMS = "GlobalMap/scroll_content/levels/#";

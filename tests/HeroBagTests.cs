@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 14: the hero dialog, its bag, item info, eating and selling.
+// The hero dialog, its bag, item info, eating and selling.
 public class HeroBagTests : Play
 {
 	void OpenHero(int energy, params (string id, int count)[] bag)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// The end of a level (jobs 9-12): completed, game over, level options, treasury.
+// The end of a level: completed, game over, level options, treasury.
 public abstract class LevelEndPlay : Play
 {
 	// A level chosen on the map (the levels before it completed, the exp level its pack needs), then played.

@@ -1,4 +1,4 @@
-// Jobs 26 (music and sound) and 27 (scores) through the host, and the rules they rest on.
+// Music and sound, and scores, through the host, and the rules they rest on.
 using System.IO;
 using System.Linq;
 using UnityEngine;

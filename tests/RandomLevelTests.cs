@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 13: level -1 (RandGenMap), the treasure room.
+// Level -1 (RandGenMap), the treasure room.
 public class RandomLevelTests : LevelEndPlay
 {
 	static string Layout() { return string.Join(" ", Level.Instance.GetLevelObjects().Select(o => o.name + o.X + o.Y)); }

@@ -1,4 +1,4 @@
-// Jobs 21 (save), 22 (languages) and 23 (chits) through the host, and the rules they rest on.
+// The save, languages and chits through the host, and the rules they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 15 and 16: the shop, the bonuses, the quests.
+// The shop, the bonuses, the quests.
 public class ShopQuestTests : Play
 {
 	void OpenShop(System.Action<Variables> setup)
