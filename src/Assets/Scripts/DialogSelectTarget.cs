@@ -120,8 +120,8 @@ public class DialogSelectTarget : DialogBase
 					wait_timer = 0.5f;
 					
 					Vector3 target = lo.transform.position;
-					Vector3 b = target + new Vector3(50, 300);
-					GameObject go = Instantiate(pref_fx_meteorit, b, Quaternion.identity) as GameObject;
+					Vector3 from = target + new Vector3(50, 300);
+					GameObject go = Instantiate(pref_fx_meteorit, from, Quaternion.identity) as GameObject;
 					FxMeteorit fx_meteorit = null;
 					if(go)
 					{
@@ -129,7 +129,7 @@ public class DialogSelectTarget : DialogBase
 					}
 					if(fx_meteorit)
 					{
-						fx_meteorit.Set(b, target, lo);
+						fx_meteorit.Set(from, target, lo);
 					}
 				}
 			}
